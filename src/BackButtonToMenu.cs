@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class BackButtonToMenu : MonoBehaviour
+{
+    private void OnMouseDown()
+    {
+        SYXGameJUCall.GetInstance().logi("BackButtonToMenu OnMouseDown");
+        // Loads the scene by name, so a scene called "Menu" must be in the build.
+        SceneManager.LoadScene("Menu");
+    }
+}

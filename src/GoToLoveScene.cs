@@ -1,0 +1,13 @@
+using GameAnalyticsSDK;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class GoToLoveScene : MonoBehaviour
+{
+    private void OnMouseDown()
+    {
+        IxleNexJUCall.GetInstance().logi("GoToLoveScene OnMouseDown");
+        // The analytics event name is prefixed with the active scene name.
+        Analytics.SendEvent(SceneManager.GetActiveScene().name + ":GoToLoveScene");
+    }
+}

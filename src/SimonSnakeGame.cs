@@ -1,0 +1,126 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// manages initial room state and dynamic game state based on the snake button click
+/// </summary>
+public class SimonSnakeGame : MonoBehaviour
+{
+    [SerializeField] private float _soundsVolume = 0.5f;
+    [SerializeField] private int songLength;
+    [SerializeField] private GameObject[] IdleSnake;
+    [SerializeField] private GameObject[] AngrySnake;
+    [SerializeField] private AudioClip[] NotesSounds;
+    [SerializeField] private AudioClip SolvedSound;
+    [SerializeField] private AudioClip WrongSound;
+    [SerializeField] private GameObject[] toDisable;
+    [SerializeField] private GameObject[] toEnable;
+
+    private string correctSong;
+    private string playedSong;
+    private bool firstTime;
+
+    private void Start()
+    {
+        firstTime = true;
+        RandomizeSong();
+    }
+
+    private void RandomizeSong()
+    {
+        correctSong = "";
+        playedSong = "";
+        for (int i = 0; i < songLength; i++)
+        {
+            // Each note is one digit from 0 to 3, which matches the four-entry snake and sound
+            // arrays.
+            correctSong += Random.Range(0, 4);
+        }
+    }
+
+    public void NotePlayed(string note)
+    {
+        // The first press only plays the sequence to the player and counts as no guess.
+        if (firstTime)
+        {
+            firstTime = false;
+            StartCoroutine(Lose(true));
+            return;
+        }
+
+        playedSong += note;
+
+        // Extra notes past the end of the song are ignored until Lose resets the played notes.
+        if (string.IsNullOrEmpty(correctSong) || playedSong.Length > correctSong.Length)
+        {
+            return;
+        }
+
+        // Any wrong prefix fails the attempt at once. The note is only sounded when it is correct.
+        if (correctSong.Substring(0, playedSong.Length) != playedSong)
+        {
+            StartCoroutine(Lose());
+            return;
+        }
+        SoundManager.Play(NotesSounds[int.Parse(note)], _soundsVolume);
+
+        if (playedSong == correctSong)
+        {
+            Win();
+        }
+    }
+
+    private void Win()
+    {
+        SoundManager.Play(SolvedSound);
+        foreach (var i in toDisable)
+        {
+            if (i != null)
+            {
+                i.SetActive(false);
+            }
+        }
+
+        foreach (var i in toEnable)
+        {
+            if (i != null)
+            {
+                i.SetActive(true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Every loss makes a new song and then plays it back. Movement stays disabled until the
+    /// playback ends.
+    /// </summary>
+    private IEnumerator Lose(bool first = false)
+    {
+        Singleton<CameraManager>.Instance.DisableMovement();
+        SoundManager.Play(WrongSound, _soundsVolume);
+        foreach (var i in IdleSnake)
+        {
+            i.SetActive(false);
+        }
+
+        foreach (var i in AngrySnake)
+        {
+            i.SetActive(true);
+        }
+
+        RandomizeSong();
+        yield return new WaitForSeconds(2);
+        foreach (var i in correctSong)
+        {
+            // The snakes for earlier notes are not set back to idle, so they stay angry as the
+            // song plays.
+            IdleSnake[int.Parse(i.ToString())].SetActive(false);
+            AngrySnake[int.Parse(i.ToString())].SetActive(true);
+            SoundManager.Play(NotesSounds[int.Parse(i.ToString())], _soundsVolume);
+            yield return new WaitForSeconds(1.25f);
+        }
+
+        Singleton<CameraManager>.Instance.EnableMovement();
+    }
+}
