@@ -5,7 +5,7 @@ public class BackButtonToMenu : MonoBehaviour
 {
     private void OnMouseDown()
     {
-        SYXGameJUCall.GetInstance().logi("BackButtonToMenu OnMouseDown");
+        PRISATORGameJUCall.GetInstance().logi("BackButtonToMenu OnMouseDown");
         // Loads the scene by name, so a scene called "Menu" must be in the build.
         SceneManager.LoadScene("Menu");
     }

@@ -74,7 +74,7 @@ public class CameraManager : Singleton<CameraManager>
         activeRoom = newActiveRoom;
     }
 
-    public void DisableMovement(bool isShowingHourglass)
+    public void DisableMovement(bool isShowingHourglass = true)
     {
         if (MouseManager.Instance != null)
             MouseManager.Instance.SetWaitMode(true);

@@ -26,7 +26,7 @@ public class GlassesGame : MonoBehaviour
 
     private void Start()
     {
-        IxleNexJUCall.GetInstance().logi("GlassesGame Start");
+        PRISATORGameJUCall.GetInstance().logi("GlassesGame Start");
         // Only the first three glasses are recorded, so the game assumes exactly three.
         _startPositions = new[]
         {

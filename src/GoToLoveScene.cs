@@ -6,7 +6,7 @@ public class GoToLoveScene : MonoBehaviour
 {
     private void OnMouseDown()
     {
-        IxleNexJUCall.GetInstance().logi("GoToLoveScene OnMouseDown");
+        PRISATORGameJUCall.GetInstance().logi("GoToLoveScene OnMouseDown");
         // The analytics event name is prefixed with the active scene name.
         Analytics.SendEvent(SceneManager.GetActiveScene().name + ":GoToLoveScene");
     }

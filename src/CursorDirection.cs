@@ -1,0 +1,8 @@
+public enum CursorDirection
+{
+    NONE,
+    UP,
+    DOWN,
+    RIGHT,
+    LEFT
+}
