@@ -25,7 +25,7 @@ namespace GameServerStandIn
 
         public int Port { get; }
         public string Root => $"http://127.0.0.1:{Port}";
-        public int Counter => _counter;
+        public int Counter { get => _counter; set => _counter = value; }
 
         /// <summary>A server on a free loopback port, already started.</summary>
         public static GameServer StartOnFreePort(string paintingsFolder)
@@ -67,10 +67,20 @@ namespace GameServerStandIn
                 {
                     return;
                 }
-                var (status, body) = Handle(context.Request.Url.AbsolutePath);
-                context.Response.StatusCode = status;
-                await context.Response.OutputStream.WriteAsync(body);
-                context.Response.Close();
+                try
+                {
+                    var (status, body) = Handle(context.Request.Url.AbsolutePath);
+                    context.Response.StatusCode = status;
+                    context.Response.ContentLength64 = body.Length;
+                    await context.Response.OutputStream.WriteAsync(body);
+                    context.Response.Close();
+                }
+                catch (Exception e)
+                {
+                    // One failed request (a missing folder, a client gone) must not stop the server.
+                    Console.Error.WriteLine(e.Message);
+                    context.Response.Abort();
+                }
             }
         }
 

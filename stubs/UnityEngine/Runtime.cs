@@ -57,7 +57,8 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
+        volatile bool _isDone;
+        public bool isDone { get => _isDone; internal set => _isDone = value; }
         public bool allowSceneActivation { get; set; } = true;
         public float progress => isDone ? 1f : 0.9f;
     }
