@@ -67,18 +67,26 @@ namespace GameServerStandIn
                 {
                     return;
                 }
+                // A failing request (a missing folder, a client gone) answers 500 or is dropped;
+                // the server goes on.
+                (int status, byte[] body) reply;
                 try
                 {
-                    var (status, body) = Handle(context.Request.Url.AbsolutePath);
-                    context.Response.StatusCode = status;
-                    context.Response.ContentLength64 = body.Length;
-                    await context.Response.OutputStream.WriteAsync(body);
-                    context.Response.Close();
+                    reply = Handle(context.Request.Url.AbsolutePath);
                 }
                 catch (Exception e)
                 {
-                    // One failed request (a missing folder, a client gone) must not stop the server.
-                    Console.Error.WriteLine(e.Message);
+                    reply = (500, Encoding.UTF8.GetBytes(e.Message));
+                }
+                try
+                {
+                    context.Response.StatusCode = reply.status;
+                    context.Response.ContentLength64 = reply.body.Length;
+                    await context.Response.OutputStream.WriteAsync(reply.body);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
                     context.Response.Abort();
                 }
             }
