@@ -25,7 +25,7 @@ namespace GameServerStandIn
 
         public int Port { get; }
         public string Root => $"http://127.0.0.1:{Port}";
-        public int Counter => _counter;
+        public int Counter { get => _counter; set => _counter = value; }
 
         /// <summary>A server on a free loopback port, already started.</summary>
         public static GameServer StartOnFreePort(string paintingsFolder)
@@ -67,10 +67,28 @@ namespace GameServerStandIn
                 {
                     return;
                 }
-                var (status, body) = Handle(context.Request.Url.AbsolutePath);
-                context.Response.StatusCode = status;
-                await context.Response.OutputStream.WriteAsync(body);
-                context.Response.Close();
+                // A failing request (a missing folder, a client gone) answers 500 or is dropped;
+                // the server goes on.
+                (int status, byte[] body) reply;
+                try
+                {
+                    reply = Handle(context.Request.Url.AbsolutePath);
+                }
+                catch (Exception e)
+                {
+                    reply = (500, Encoding.UTF8.GetBytes(e.Message));
+                }
+                try
+                {
+                    context.Response.StatusCode = reply.status;
+                    context.Response.ContentLength64 = reply.body.Length;
+                    await context.Response.OutputStream.WriteAsync(reply.body);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    context.Response.Abort();
+                }
             }
         }
 
