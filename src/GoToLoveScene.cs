@@ -9,5 +9,6 @@ public class GoToLoveScene : MonoBehaviour
         PRISATORGameJUCall.GetInstance().logi("GoToLoveScene OnMouseDown");
         // The analytics event name is prefixed with the active scene name.
         Analytics.SendEvent(SceneManager.GetActiveScene().name + ":GoToLoveScene");
+        SceneManager.LoadScene("Love");
     }
 }

@@ -36,11 +36,11 @@ public static class UserData {
 
 	public static string GetRawData()
 	{
+		Init();
 		string result = "";
 		
-		// GetKeyName and GetKeyType are applied to entries that Init and AddKey store without the
-		// type suffix.
-		foreach (var element in keysList)
+		// The saved "keys" entries carry the type suffix that GetKeyName and GetKeyType split off.
+		foreach (var element in keys.Split(new[] { '~' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			var name = GetKeyName(element);
 			var type = GetKeyType(element);
