@@ -13,7 +13,7 @@ namespace GameAnalyticsSDK
     {
         /// <summary>Every event sent, as "design:NAME" or "error:SEVERITY:MESSAGE".</summary>
         public static readonly List<string> Events = new List<string>();
-        public static bool Initialized { get; private set; }
+        public static bool Initialized { get; internal set; }
 
         public static void Initialize()
         {

@@ -3,7 +3,7 @@ using System;
 
 public class OneSignal
 {
-    public static string InitializedAppId { get; private set; }
+    public static string InitializedAppId { get; internal set; }
 
     public class Builder
     {

@@ -126,6 +126,8 @@ namespace UnityEngine
             Cursor.visible = true;
             Social.Active = Social.Local;
             GameAnalyticsSDK.GameAnalytics.Events.Clear();
+            GameAnalyticsSDK.GameAnalytics.Initialized = false;
+            OneSignal.InitializedAppId = null;
             Kochava.Tracker.Events.Clear();
             NativeShare.Shares.Clear();
             PRISATORGameJUCall.AdsRequested.Clear();
