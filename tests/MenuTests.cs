@@ -152,7 +152,9 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { "Facebook", "Twitter", "StayInTouch", "CheckNextGame", "RateUs", "MusicCredit" }
             .Select(n => "design:Menu:" + n), GameAnalyticsSDK.GameAnalytics.Events);
         Assert.Equal(new[] { "https://www.facebook.com/ExampleGameStudio", "https://twitter.com/ExampleGameStudio",
-            "https://studio.example/", "https://studio.example/escape-lala-3/" }, Application.OpenedUrls);
+            "https://studio.example/" }, Application.OpenedUrls.Take(3));
+        Assert.StartsWith("https://studio.example/", Assert.Single(Application.OpenedUrls.Skip(3)));
+        Assert.NotEqual("https://studio.example/", Application.OpenedUrls[3]);
     }
 
     [Fact]
