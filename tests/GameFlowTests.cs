@@ -11,6 +11,7 @@ public class GameFlowTests : GameTest
 {
     readonly Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
     readonly Sprite up = new Sprite(), down = new Sprite();
+    readonly AudioClip buySound = new AudioClip();
     CameraManager cam;
     Room start, hintsRoom;
     GameObject hintBtn, back, menu, buy;
@@ -53,7 +54,7 @@ public class GameFlowTests : GameTest
         hintBtn = Button<HintButton>("HintBtn", 7, false, ("hintsRoom", hintsRoom));
         var h = hintsRoom.gameObject;
         buy = made["Buy"] = Clickable("Buy", new Vector3(40, -3, 0), h, 1);
-        Add<BuyHintBtn>(buy, ("upSprites", new[] { up }), ("downSprites", new[] { down })).gameObject.AddComponent<SpriteRenderer>();
+        Add<BuyHintBtn>(buy, ("upSprites", new[] { up }), ("downSprites", new[] { down }), ("hintBuySound", buySound)).gameObject.AddComponent<SpriteRenderer>();
         var slots = new[] { Off("Hint0", h), Off("Hint1", h) };
         var hints = Add<HintsSystem>(h, ("_hintsObjs", slots), ("_hintsTxts", slots.Select(s => s.AddComponent<Text>()).ToArray()), ("availableCoinsTxt", Txt("Available", h)),
             ("foundCoinsTxt", Txt("Found", h)), ("buyHintTxt", Txt("BuyTxt", h)), ("buyHintBtn", buy), ("totalCoinsInGame", total));
@@ -99,6 +100,7 @@ public class GameFlowTests : GameTest
         World.Click(buy);
         World.StepSeconds(0.3f);
         Assert.False(made["Hint1"].activeSelf);
+        Assert.Equal(1, Played(buySound));
         Assert.Equal(new[] { "design:Game:RevealHint:B0" }, GameAnalyticsSDK.GameAnalytics.Events.Where(e => e.Contains("RevealHint")));
         made["DoneB"].SetActive(true);
         World.Step();
@@ -154,7 +156,7 @@ public class GameFlowTests : GameTest
     {
         var clip = new AudioClip();
         Room hall = null;
-        SpriteRenderer tint = null, pulse = null;
+        SpriteRenderer tint = null, pulse = null, flicker = null;
         Scene(() =>
         {
             Core();
@@ -167,13 +169,18 @@ public class GameFlowTests : GameTest
             Add<ToggleObjectsOnColorChange>(tint.gameObject, ("_toColor", Color.red), ("_timeToChange", 0.5f), ("toEnable", new[] { Off("Tinted") }), ("blockCamera", true));
             pulse = Obj("Pulse", null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
             Add<ToggleObjectsOnColorChange>(pulse.gameObject, ("_toColor", Color.black), ("_timeToChange", 0.5f), ("_isLoop", true));
+            flicker = Obj("Flicker", null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            Add<ToggleObjectsOnColorChange>(flicker.gameObject, ("_toColor", Color.black), ("_timeToChange", 0.2f), ("_isRandom", true));
         });
         var reds = new List<float>();
+        var flickers = new HashSet<float>();
         for (var i = 0; i < 55; i++)
         {
             World.Step();
             reds.Add(pulse.color.r);
+            flickers.Add(flicker.color.r);
         }
+        Assert.True(flickers.Count >= 5);
         Assert.True(reds.Take(30).Min() < 0.05f && reds.Skip(30).Max() > 0.95f);
         Assert.Equal(Color.red, tint.color);
         Assert.True(made["Tinted"].activeSelf);
