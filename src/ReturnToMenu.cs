@@ -23,7 +23,7 @@ public class ReturnToMenu : Singleton<ReturnToMenu>
         
         _spriteRenderer.enabled = enable;
         _collider.enabled = enable;
-        if (enable && Input.GetKeyDown(KeyCode.Escape))
+        if (!isWaiting && Input.GetKeyDown(KeyCode.Escape))
         {
             var activeRoom = Singleton<CameraManager>.Instance.ActiveRoom;
 
@@ -32,7 +32,7 @@ public class ReturnToMenu : Singleton<ReturnToMenu>
             {
                 Singleton<BackButton>.Instance.ReturnRoom();
             }
-            else
+            else if (enable)
             {
                 GoToMenu();
             }
