@@ -179,4 +179,179 @@ public class GameCoreTests : GameTest
         Assert.Equal("", UserData.GetString("SaveSate-BackButton-ReturnToRoomsStack", "none"));
         Assert.Empty(World.Exceptions);
     }
+
+    [Fact]
+    public void J15_ClickNeedsConditionsAndRightItemThenActs()
+    {
+        GameObject key = null, rope = null, guard = null, gate = null, open = null, r1 = null, r2 = null;
+        var clip = new AudioClip();
+        var calls = 0;
+        Build(() =>
+        {
+            key = MakeItem("KeyItem", true);
+            rope = MakeItem("RopeItem", true);
+            guard = Obj("Guard", hall);
+            gate = Obj("Gate", hall);
+            open = Obj("Open", hall);
+            r1 = Obj("R1", hall);
+            r2 = Obj("R2", hall);
+            foreach (var o in new[] { open, r1, r2 }) o.SetActive(false);
+            var lever = Door("Lever", hall, 8, ("withItems", new[] { key.GetComponent<Item>() }), ("consumeUsedItem", true),
+                ("notActiveObjectCondition", guard), ("activeObjectCondition", gate), ("toDisable", new[] { gate }),
+                ("toEnable", new[] { open }), ("toEnableRandomly", new[] { r1, r2 }), ("sound", clip));
+            World.Get<UnityEngine.Events.UnityEvent>(lever, "call").AddListener(() => calls++);
+        });
+        World.Step();
+        var lever = Find("Lever");
+        World.Click(rope);
+        World.Click(lever);
+        World.Click(key);
+        World.Click(lever);
+        Assert.True(gate.activeSelf && key.activeSelf && !open.activeSelf);
+        guard.SetActive(false);
+        World.Click(key);
+        World.Click(lever);
+        Assert.False(gate.activeSelf || key.activeSelf);
+        Assert.True(open.activeSelf && rope.activeSelf);
+        Assert.Equal(1, new[] { r1, r2 }.Count(r => r.activeSelf));
+        Assert.Equal(1, calls);
+        Assert.Contains((clip, 1f), Find("Saver").GetComponent<AudioSource>().Played);
+        Assert.Contains("design:Game:Click:Hall-Lever-with-KeyItem", GameAnalyticsSDK.GameAnalytics.Events);
+        Assert.Equal(0, UserData.GetInt("SaveState:Rooms:Hall:Gate", 1));
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J16_PickSelectDeselectAndMixItems()
+    {
+        GameObject cup = null, water = null, full = null;
+        Build(() =>
+        {
+            cup = MakeItem("CupItem", true);
+            full = MakeItem("FullCupItem");
+            water = MakeItem("WaterItem", true, new Item.Mix { MixWith = cup, MixResult = full });
+        });
+        World.Step();
+        var label = Find("ItemName").GetComponent<TextMesh>();
+        World.Click(Find("Chest"));
+        Assert.True(Items.Instance.FlyingItem.activeSelf && dagger.activeSelf);
+        Assert.True(Find("Chest") == null);
+        World.StepSeconds(0.6f);
+        Assert.False(Items.Instance.FlyingItem.activeSelf);
+        Assert.True(Find("NewItem").transform.localPosition == dagger.transform.localPosition);
+        World.Click(dagger);
+        Assert.Equal("匕首", label.text);
+        World.Click(dagger);
+        Assert.Equal("", label.text);
+        World.Click(dagger);
+        World.PointAt(new Vector3(0, -4.5f));
+        World.PressMouse();
+        World.Step();
+        World.ReleaseMouse();
+        World.Step();
+        Assert.True(Items.Instance.Selected == null);
+        Assert.Equal("", label.text);
+        World.Click(cup);
+        World.Click(water);
+        Assert.False(cup.activeSelf || water.activeSelf);
+        Assert.True(full.activeSelf);
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J17_NewRowScrollsToEndAndArrowsScrollBack()
+    {
+        Build(() =>
+        {
+            for (var i = 0; i < 4; i++) MakeItem("Gem" + i + "Item", true);
+        });
+        World.Step(2);
+        Assert.False(up.activeSelf || down.activeSelf);
+        var gem = Find("Gem0Item");
+        var scroll = container.transform.parent;
+        World.Click(Find("Chest"));
+        World.StepSeconds(0.6f);
+        Assert.Equal(1.5f, scroll.localPosition.y, 3);
+        Assert.True(up.activeSelf && !down.activeSelf);
+        Assert.True(dagger.GetComponent<BoxCollider2D>().enabled);
+        Assert.False(gem.GetComponent<BoxCollider2D>().enabled);
+        World.Click(up);
+        World.StepSeconds(0.3f);
+        Assert.Equal(0f, scroll.localPosition.y, 3);
+        Assert.True(down.activeSelf && !up.activeSelf);
+        Assert.False(dagger.GetComponent<BoxCollider2D>().enabled);
+        World.Click(gem);
+        Assert.Same(gem.GetComponent<Item>(), Items.Instance.Selected);
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J18_StateIsSavedAndRestoredOnContinue()
+    {
+        Build(() => MakeItem("CupItem", true));
+        World.Step();
+        World.Click(Find("Coin"));
+        World.StepSeconds(1.5f);
+        World.Click(Find("Chest"));
+        World.StepSeconds(0.6f);
+        World.Click(Find("ToPopup"));
+        World.Step();
+        World.Restart(GameAssembly);
+        Build(() => MakeItem("CupItem", true));
+        World.Step(2);
+        Assert.Same(R(popup), CameraManager.Instance.ActiveRoom);
+        Assert.True(cam.transform.position == popup.transform.position + new Vector3(-0.1f, 0.1f));
+        Assert.True(CameraManager.Instance.IsMovementEnabled);
+        Assert.False(inventory.activeSelf);
+        Assert.True(Find("Chest") == null);
+        Assert.Equal("1", Find("Available").GetComponent<TextMesh>().text);
+        World.Click(Find("Back"));
+        Assert.Same(R(hall), CameraManager.Instance.ActiveRoom);
+        World.Step();
+        Assert.Equal(new[] { 0f, 1.5f }, new[] { "CupItem", "DaggerItem" }.Select(n => Find(n).transform.localPosition.x));
+        World.Click(Find("Coin"));
+        World.Step();
+        Assert.True(Find("CoinPrize(Clone)") == null);
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J18_QuitDuringRoomMoveKeepsOldRoomUnlocked()
+    {
+        Build();
+        World.Step();
+        World.Click(Find("ToGarden"));
+        World.StepSeconds(0.5f);
+        World.Restart(GameAssembly);
+        Build();
+        World.Step();
+        Assert.Same(R(hall), CameraManager.Instance.ActiveRoom);
+        Assert.True(CameraManager.Instance.IsMovementEnabled);
+    }
+
+    [Fact]
+    public void J19_CoinRisesFliesToHintButtonAndCountsOnce()
+    {
+        UserData.SetInt("SaveSate-Hints-CoinsFound", 9);
+        UserData.SetInt("SaveSate-Hints-AvailableCoins", 8);
+        Sprite yellow = new Sprite(), red = new Sprite();
+        GameObject bar = null;
+        Build(() => Add<HintCoinsProgressBar>(bar = Obj("Bar"), ("_yellowCoin", yellow), ("_redCoin", red), ("_deltaX", 1f)));
+        World.Step();
+        World.Click(Find("Coin"));
+        var coin = Find("CoinPrize(Clone)");
+        World.StepSeconds(0.5f);
+        Assert.Equal(Find("Coin").transform.position.y - cam.transform.position.y + 5, coin.transform.localPosition.y, 3);
+        World.StepSeconds(1f);
+        Assert.True(coin == null);
+        Assert.Equal("9", Find("Available").GetComponent<TextMesh>().text);
+        Assert.Contains(">10<", Find("Found").GetComponent<TextMesh>().text);
+        Assert.True(Find("Coins10").activeSelf);
+        Assert.Equal(new[] { yellow, red, null }, new[] { 8, 9, 10 }.Select(i => bar.transform.GetChild(i).GetComponent<SpriteRenderer>().sprite));
+        Assert.Contains("design:Game:CoinRevealed:Hall-Coin", GameAnalyticsSDK.GameAnalytics.Events);
+        World.Click(Find("Coin"));
+        World.Step();
+        Assert.True(Find("CoinPrize(Clone)") == null);
+        Assert.Empty(World.Exceptions);
+    }
 }
