@@ -94,4 +94,81 @@ public class DoorPuzzleTests : GameTest
         Assert.Contains("design:Game:DoorMiniGame:Finished", Events);
         Assert.Empty(World.Exceptions);
     }
+
+    static Room TorchScene()
+    {
+        Room back = null;
+        Scene(() =>
+        {
+            Core();
+            back = RoomAt("Tower", 20);
+            var torch = Clickable("Torch", new Vector3(-4, -1, 0), null, 1);
+            var flame = Clickable("Flame", new Vector3(-4, 0, 0), torch, 0.5f);
+            flame.GetComponent<BoxCollider2D>().isTrigger = true;
+            Clickable("Water", new Vector3(0, 3, 0), null, 2);
+            Clickable("Final", new Vector3(5, 0, 0), null, 1);
+            var lit = Obj("Lit", null, typeof(FramesAnimator)).GetComponent<FramesAnimator>();
+            lit.enabled = false;
+            Add<Torch>(torch, ("returnTarget", back), ("finalFrameAnimator", lit), ("smoke", Off("Smoke")), ("_dragHandIcon", Obj("Hand")),
+                ("toEnable", new[] { Off("Lamp") }), ("_smokeDeadSound", new AudioClip()));
+            torch.AddComponent<SpriteRenderer>();
+            Add<TorchHitCollider>(flame, ("_torch", torch.GetComponent<Torch>()));
+        });
+        return back;
+    }
+
+    static void Grab(Vector3 at)
+    {
+        World.PointAt(at);
+        World.PressMouse();
+        World.Step();
+    }
+
+    [Fact]
+    public void J36_TorchDraggedToFinalLightsAfterWaterAndReleaseLose()
+    {
+        var back = TorchScene();
+        var torch = GameObject.Find("Torch");
+        var start = torch.transform.position;
+        Grab(start);
+        Assert.False(GameObject.Find("Hand"));
+        DragTo(new Vector3(0, 2, 0));
+        var smoke = GameObject.Find("Smoke");
+        Assert.True(smoke);
+        Assert.True(smoke.transform.position.y > 0);
+        Assert.Equal(start, torch.transform.position);
+        World.ReleaseMouse();
+        World.Step();
+
+        Grab(start);
+        DragTo(new Vector3(0, -1, 0));
+        Assert.Equal(new Vector3(0, -1, 0), torch.transform.position);
+        World.ReleaseMouse();
+        World.Step();
+        Assert.Equal(start, torch.transform.position);
+        Assert.Equal(2, Events.FindAll(e => e == "design:Game:LightMiniGame:Lost").Count);
+        Assert.Equal(2, Sound.Played.Count);
+
+        Grab(start);
+        DragTo(new Vector3(5, -1, 0));
+        Assert.False(torch.GetComponent<SpriteRenderer>().enabled);
+        Assert.True(GameObject.Find("Lit").GetComponent<FramesAnimator>().enabled);
+        World.ReleaseMouse();
+        World.StepSeconds(1.6f);
+        Assert.Equal(back, Cam.ActiveRoom);
+        Assert.True(GameObject.Find("Lamp"));
+        Assert.Contains("design:Game:LightMiniGame:Finished", Events);
+        Assert.Equal(2, Events.FindAll(e => e == "design:Game:LightMiniGame:Lost").Count);
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J36_QFinishesTorch()
+    {
+        var back = TorchScene();
+        World.PressKey(KeyCode.Q);
+        World.StepSeconds(1.6f);
+        Assert.Equal(back, Cam.ActiveRoom);
+        Assert.Contains("design:Game:LightMiniGame:Finished", Events);
+    }
 }
