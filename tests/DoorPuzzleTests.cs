@@ -171,4 +171,48 @@ public class DoorPuzzleTests : GameTest
         Assert.Equal(back, Cam.ActiveRoom);
         Assert.Contains("design:Game:LightMiniGame:Finished", Events);
     }
+
+    [Fact]
+    public void J37_SnakeLeverOpensOnlyAtLastStageAndBellsStartDance()
+    {
+        SnakePuzzle snake = null;
+        var stages = new GameObject[3];
+        Scene(() =>
+        {
+            for (var i = 0; i < 3; i++)
+            {
+                stages[i] = Off("Stage" + i);
+            }
+            snake = Add<SnakePuzzle>(Obj("Snake"), ("_snakeAwaking", Off("Awaking")), ("_snakeHissing", Off("Hissing")),
+                ("_snakeSecretDancing", Off("Dancing")), ("_snakeStages", stages), ("_openDoor", Off("Open")), ("_closedDoor", Obj("Closed")),
+                ("_lever", Obj("Lever")), ("_leverPullAnim", Off("Pull")), ("_doorIconRed", Obj("Red")), ("_timeInEachStage", 2f));
+        });
+        snake.ActivateSnake();
+        World.StepSeconds(2.5f);
+        Assert.True(stages[1].activeSelf);
+        snake.PullLever();
+        World.StepSeconds(5);
+        Assert.True(GameObject.Find("Hissing"));
+        Assert.True(GameObject.Find("Closed"));
+
+        foreach (var note in new[] { "B", "D", "C", "E" })
+        {
+            snake.RingBell(note);
+            World.StepSeconds(0.5f);
+        }
+        Assert.False(GameObject.Find("Dancing"));
+        World.StepSeconds(4);
+        Assert.True(stages[2].activeSelf);
+        snake.PullLever();
+        Assert.True(GameObject.Find("Open"));
+        Assert.False(GameObject.Find("Closed") || GameObject.Find("Lever") || GameObject.Find("Red"));
+        Assert.True(GameObject.Find("Pull") && GameObject.Find("Awaking"));
+
+        snake.RingBell("A");
+        World.Step();
+        Assert.True(GameObject.Find("Dancing"));
+        World.StepSeconds(4.1f);
+        Assert.True(stages[0].activeSelf);
+        Assert.Empty(World.Exceptions);
+    }
 }
