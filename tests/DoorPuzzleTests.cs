@@ -215,4 +215,78 @@ public class DoorPuzzleTests : GameTest
         Assert.True(stages[0].activeSelf);
         Assert.Empty(World.Exceptions);
     }
+
+    /// <summary>Presses at the first point, moves through the rest, releases.</summary>
+    static void Stroke(params Vector3[] points)
+    {
+        Grab(points[0]);
+        foreach (var p in points)
+        {
+            World.PointAt(p);
+            World.Step();
+        }
+        World.ReleaseMouse();
+        World.Step();
+    }
+
+    [Fact]
+    public void J38_ScribbleLineSlidesPaperOutAndCircleOpensDoor()
+    {
+        Room room = null;
+        GameObject checker = null, opener = null, ink = null;
+        LineRenderer line = null;
+        Scene(() =>
+        {
+            Core();
+            room = RoomAt("Scribble", 20);
+            ink = Off("Ink");
+            GameObject blank = Off("Blank"), scribbled = Off("Scribbled");
+            line = Obj("Drawing", room.gameObject, typeof(LineRenderer)).GetComponent<LineRenderer>();
+            Add<ScribbleDrawing>(line.gameObject, ("_room", room), ("_drawingThreshold", 0.3f), ("_circleDetectionThreshold", 0.1f),
+                ("_blankPaper", blank), ("_scribbledPaper", scribbled), ("_inkItem", ink), ("_noInkMessage", Off("NoInk")),
+                ("_paperMinX", -3f), ("_paperMaxX", 3f), ("_paperMinY", -3f), ("_paperMaxY", 3f));
+            checker = Off("Checker");
+            Add<PaperChecker>(checker, ("_closeDoor", Obj("Closed")), ("_openDoor", Off("Open")), ("_clueOnWallAnim", Off("Clue")),
+                ("_clueOnWallToDelete", Obj("OldClue")), ("_iconDoorRed", Obj("Red")), ("_slippingPaperOut", Off("SlipOut")),
+                ("_successSound", new AudioClip()));
+            opener = Off("Opener");
+            Add<ScribbleOpener>(opener, ("_feather", Off("Feather")), ("_blankPaper", blank), ("_scribbledPaper", scribbled), ("_scribbleRoom", room));
+        });
+        World.Step();
+        opener.SetActive(true);
+        Assert.Empty(World.Exceptions);
+        Assert.Equal(room, Cam.ActiveRoom);
+        Assert.True(GameObject.Find("Feather") && GameObject.Find("Blank"));
+        Assert.False(opener.activeSelf);
+
+        Stroke(new Vector3(18, 0, 0), new Vector3(20, 0, 0), new Vector3(22, 0, 0));
+        Assert.True(GameObject.Find("NoInk"));
+        Assert.Equal(0, line.positionCount);
+
+        ink.SetActive(true);
+        Stroke(new Vector3(18, 0, 0), new Vector3(19, 0, 0), new Vector3(20, 0, 0), new Vector3(21, 0, 0), new Vector3(22, 0, 0));
+        Assert.False(GameObject.Find("NoInk"));
+        Assert.Equal(-2, line.GetPosition(0).x, 3);
+        Assert.Equal(5, line.positionCount);
+        Assert.True(GameObject.Find("Scribbled"));
+        Assert.False(GameObject.Find("Blank"));
+        checker.SetActive(true);
+        Assert.Equal(0, line.positionCount);
+        Assert.True(GameObject.Find("SlipOut") && GameObject.Find("Closed"));
+        Assert.False(checker.activeSelf);
+
+        var circle = new Vector3[25];
+        for (var i = 0; i < circle.Length; i++)
+        {
+            var a = i * Mathf.PI / 12;
+            circle[i] = new Vector3(20 + 2 * Mathf.Cos(a), 2 * Mathf.Sin(a), 0);
+        }
+        Stroke(circle);
+        Assert.Equal(25, line.positionCount);
+        checker.SetActive(true);
+        Assert.True(GameObject.Find("Open") && GameObject.Find("Clue"));
+        Assert.False(GameObject.Find("Closed") || GameObject.Find("OldClue") || GameObject.Find("Red"));
+        Assert.Single(Sound.Played);
+        Assert.Empty(World.Exceptions);
+    }
 }
