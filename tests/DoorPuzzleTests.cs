@@ -289,4 +289,34 @@ public class DoorPuzzleTests : GameTest
         Assert.Single(Sound.Played);
         Assert.Empty(World.Exceptions);
     }
+
+    [Fact]
+    public void J39_ButterfliesRiddleSolvedByAnswerWithinGap()
+    {
+        ButterfliesRiddle riddle = null;
+        Scene(() =>
+        {
+            Obj("Sound", null, typeof(SoundManager));
+            riddle = Add<ButterfliesRiddle>(Obj("Riddle"), ("answer", "CEG"), ("maxTimeBetweenNotes", 1f),
+                ("toDisable", new[] { Obj("Butterflies") }), ("toEnable", new[] { Off("Key") }), ("sound", new AudioClip()));
+        });
+        void Play(string notes)
+        {
+            foreach (var note in notes)
+            {
+                riddle.NotePlayed(note.ToString());
+                World.StepSeconds(0.5f);
+            }
+        }
+        Play("CE");
+        World.StepSeconds(0.6f);
+        Play("G");
+        Assert.True(GameObject.Find("Butterflies"));
+        Assert.False(GameObject.Find("Key"));
+
+        Play("ACEG");
+        Assert.False(GameObject.Find("Butterflies"));
+        Assert.True(GameObject.Find("Key"));
+        Assert.Single(Sound.Played);
+    }
 }
