@@ -319,4 +319,55 @@ public class DoorPuzzleTests : GameTest
         Assert.True(GameObject.Find("Key"));
         Assert.Single(Sound.Played);
     }
+
+    [Fact]
+    public void J40_GhostSongPlaysLettersAsRisingColouredNotesSpacedByGap()
+    {
+        var clips = new[] { new AudioClip(), new AudioClip(), new AudioClip(), new AudioClip() };
+        var colours = new[] { Color.red, Color.green, Color.blue, Color.yellow };
+        var prefab = World.MakePrefab(() => Obj("Note", null, typeof(SpriteRenderer)));
+        GhostSong song = null;
+        Scene(() =>
+        {
+            Core();
+            Add<GhostSongManager>(Obj("Ghosts"), ("_aNote", clips[0]), ("_bNote", clips[1]), ("_cNote", clips[2]), ("_dNote", clips[3]),
+                ("_aColor", colours[0]), ("_bColor", colours[1]), ("_cColor", colours[2]), ("_dColor", colours[3]),
+                ("_notePrefab", prefab), ("_height", 2f), ("_duration", 0.4f));
+            var ghost = Obj("Ghost");
+            ghost.transform.position = new Vector3(1, 0, 0);
+            song = Add<GhostSong>(ghost, ("_songNotes", "ab C/d"), ("_message", Off("Message")));
+        });
+        World.Step();
+        song.PlaySong(true);
+        Assert.True(GameObject.Find("Message"));
+        var seen = new List<(GameObject note, Vector3 at, Color colour)>();
+        var rose = 0f;
+        for (var i = 0; i < 150; i++)
+        {
+            var note = GameObject.Find("Note(Clone)");
+            if (note && (seen.Count == 0 || seen[^1].note != note))
+            {
+                seen.Add((note, note.transform.position, note.GetComponent<SpriteRenderer>().color));
+            }
+            if (note)
+            {
+                rose = Mathf.Max(rose, note.transform.position.y);
+            }
+            Assert.False(Cam.IsMovementEnabled);
+            World.Step();
+        }
+        Assert.Equal(new float[] { 1, 6, 11, 1 }, seen.ConvertAll(s => s.at.x));
+        for (var i = 0; i < 4; i++)
+        {
+            Assert.True(Mathf.Abs(seen[i].colour.r - colours[i].r) + Mathf.Abs(seen[i].colour.g - colours[i].g) + Mathf.Abs(seen[i].colour.b - colours[i].b) < 0.2f);
+            Assert.Equal(clips[i], Sound.Played[i].clip);
+        }
+        Assert.True(rose > 1.5f);
+        Assert.Equal(4, Sound.Played.Count);
+        Assert.True(GameObject.Find("Message"));
+        World.StepSeconds(1.6f);
+        Assert.True(Cam.IsMovementEnabled);
+        Assert.False(GameObject.Find("Message") || GameObject.Find("Note(Clone)"));
+        Assert.Empty(World.Exceptions);
+    }
 }
