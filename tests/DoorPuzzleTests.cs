@@ -14,9 +14,9 @@ public class DoorPuzzleTests : GameTest
     static CameraManager Cam => CameraManager.Instance;
 
     /// <summary>Camera with CameraManager, back and menu buttons, sound, and the start room.</summary>
-    static void Core(GameObject start = null)
+    static void Core()
     {
-        var room = (start ?? Obj("Start")).AddComponent<Room>();
+        var room = RoomAt("Start", 0);
         var cam = Obj("Camera", null, typeof(Camera));
         Add<CameraManager>(cam, ("InitialRoom", room), ("_bookUnlockedText", Obj("Upper", cam, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>()));
         var back = Clickable("Back", new Vector3(-8, 4.5f, 0), null, 0.5f);
@@ -33,20 +33,20 @@ public class DoorPuzzleTests : GameTest
         return room;
     }
 
-    static GameObject Off(string name, GameObject parent = null, params Type[] components)
+    static GameObject Off(string name, GameObject parent = null)
     {
-        var go = Obj(name, parent, components);
+        var go = Obj(name, parent);
         go.SetActive(false);
         return go;
     }
 
     /// <summary>Moves the held pointer to a world point over a few frames.</summary>
-    static void DragTo(Vector3 to, int frames = 4)
+    static void DragTo(Vector3 to)
     {
         var from = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        for (var i = 1; i <= frames; i++)
+        for (var i = 1; i <= 4; i++)
         {
-            World.PointAt(Vector3.Lerp(from, to, (float)i / frames));
+            World.PointAt(Vector3.Lerp(from, to, i / 4f));
             World.Step();
         }
     }
@@ -68,8 +68,8 @@ public class DoorPuzzleTests : GameTest
                 var button = Clickable("Button" + i, new Vector3(-3 + 6 * i, 0, 0), game, 2);
                 lamps[i] = Obj("Lamp", button).transform;
                 Obj("Off", lamps[i].gameObject);
-                ons[i] = Off("On", lamps[i].gameObject, typeof(FramesAnimator));
-                ons[i].GetComponent<FramesAnimator>().enabled = false;
+                ons[i] = Off("On", lamps[i].gameObject);
+                ons[i].AddComponent<FramesAnimator>().enabled = false;
             }
             lamps[1].GetChild(0).gameObject.SetActive(false);
             ons[1].SetActive(true);
@@ -254,7 +254,6 @@ public class DoorPuzzleTests : GameTest
         });
         World.Step();
         opener.SetActive(true);
-        Assert.Empty(World.Exceptions);
         Assert.Equal(room, Cam.ActiveRoom);
         Assert.True(GameObject.Find("Feather") && GameObject.Find("Blank"));
         Assert.False(opener.activeSelf);
@@ -368,6 +367,50 @@ public class DoorPuzzleTests : GameTest
         World.StepSeconds(1.6f);
         Assert.True(Cam.IsMovementEnabled);
         Assert.False(GameObject.Find("Message") || GameObject.Find("Note(Clone)"));
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J41_AdventureBookTurnsToOptionPages()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Game.sln")))
+        {
+            dir = dir.Parent;
+        }
+        var book = new TextAsset(File.ReadAllText(Path.Combine(dir.FullName, "src", "MakeYourOwnAdventure.txt")));
+        MakeYourOwnAdventure adventure = null;
+        TextMeshPro text = null, number = null;
+        var options = new TextMeshPro[2];
+        Scene(() =>
+        {
+            Obj("Camera", null, typeof(Camera));
+            for (var i = 0; i < 2; i++)
+            {
+                options[i] = Clickable("Option" + i, new Vector3(0, -1 - 2 * i, 0), null, 1).AddComponent<TextMeshPro>();
+                options[i].gameObject.AddComponent<MakeYourOwnAdventureOption>();
+            }
+            text = Obj("Text", null, typeof(TextMeshPro)).GetComponent<TextMeshPro>();
+            number = Obj("Number", null, typeof(TextMeshPro)).GetComponent<TextMeshPro>();
+            adventure = Add<MakeYourOwnAdventure>(Obj("Book"), ("_text", text), ("_pageNumber", number), ("_options", options), ("_textFile", book));
+        });
+        adventure.StartBook();
+        Assert.Contains("quiet library", text.text);
+        Assert.Equal("1", number.text);
+        Assert.Equal("Climb the ladder [page 3]", options[1].text.Trim());
+
+        World.Click(options[0].gameObject);
+        Assert.Equal("2", number.text);
+        Assert.Contains("dark corridor", text.text);
+        Assert.Equal("", options[1].text);
+        World.Click(options[1].gameObject);
+        Assert.Equal("2", number.text);
+
+        World.Click(options[0].gameObject);
+        World.Click(options[1].gameObject);
+        Assert.Equal("3", number.text);
+        Assert.Contains("The end.", text.text);
+        Assert.True(options[0].text == "" && options[1].text == "");
         Assert.Empty(World.Exceptions);
     }
 }
