@@ -21,7 +21,7 @@ public class RainbowStone : MonoBehaviour
         // A gem is placed only when the selected item is that pair's own item gem.
         foreach (var itemStoneGem in itemStoneGems)
         {
-            if (Singleton<Items>.Instance.Selected == itemStoneGem.ItemGem)
+            if (Singleton<Items>.Instance.Selected && Singleton<Items>.Instance.Selected.gameObject == itemStoneGem.ItemGem)
             {
                 itemStoneGem.ItemGem.SetActive(false);
                 itemStoneGem.StoneGem.SetActive(true);

@@ -1,0 +1,327 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+public class AmbienceTests : GameTest
+{
+    readonly Dictionary<string, GameObject> _o = new Dictionary<string, GameObject>();
+
+    GameObject O(string name, bool on = true)
+    {
+        var go = Obj(name);
+        go.SetActive(on);
+        return _o[name] = go;
+    }
+
+    T C<T>(string name, bool on = true) where T : Component => O(name, on).AddComponent<T>();
+
+    bool On(string name) => _o[name].activeSelf;
+
+    static AudioClip Clip(string name) => new AudioClip { name = name };
+
+    static string Sounds() => string.Join(",", GameObject.Find("Sound").GetComponent<AudioSource>().Played.Select(p => p.clip?.name));
+
+    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
+        Assert.True((expected - actual).magnitude <= tolerance, $"expected {expected}, was {actual}");
+
+    static void Near(float expected, float actual, float tolerance = 0.01f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
+
+    public override void Dispose()
+    {
+        var thrown = World.Exceptions.ToList();
+        base.Dispose();
+        Assert.Empty(thrown);
+    }
+
+    static void At(float seconds) => World.Step((int)System.Math.Round(seconds / World.DeltaTime) - World.Frame);
+
+    [Fact]
+    public void J44_KnotRopeDragMovesKnotWithinThirtyAndSlidesBothRopes()
+    {
+        Scene(() =>
+        {
+            Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 50;
+            var knot = O("Knot");
+            Add<KnotRope>(knot, ("horizontal", O("H").transform), ("vertical", O("V").transform));
+            Clickable("Part", Vector3.zero, knot).AddComponent<KnotRopePart>();
+        });
+        World.PointAt(Vector3.zero);
+        World.PressMouse();
+        World.Step();
+        World.PointAt(new Vector3(10, 5));
+        World.Step();
+        Near(new Vector3(10, 5), _o["Knot"].transform.position);
+        World.PointAt(new Vector3(60, -5));
+        World.Step();
+        Near(new Vector3(30, -5), _o["Knot"].transform.position);
+        Near(new Vector3(0, -5), _o["H"].transform.position);
+        Near(new Vector3(30, 0), _o["V"].transform.position);
+        World.ReleaseMouse();
+        World.PointAt(Vector3.zero);
+        World.Step(2);
+        Near(new Vector3(30, -5), _o["Knot"].transform.position);
+    }
+
+    [Fact]
+    public void J45_MirrorReversesHoleGemsAndRainbowStoneTakesSelectedGems()
+    {
+        var inGems = new GameObject[4];
+        var outGems = new GameObject[4];
+        Items items = null;
+        Scene(() =>
+        {
+            Obj("Camera", null, typeof(Camera));
+            Obj("Sound", null, typeof(SoundManager));
+            items = Add<Items>(Obj("Items"));
+            items.enabled = false;
+            for (var i = 0; i < 4; i++)
+            {
+                inGems[i] = O("In" + i, i == 0);
+                outGems[i] = O("Out" + i, false);
+            }
+            Add<MouseHole>(O("Hole"), ("inHoleGem", inGems), ("outHoleGem", outGems), ("topMirror", O("Mirror", false)));
+            var pairType = typeof(RainbowStone).GetNestedType("ItemStoneGemPair", BindingFlags.NonPublic);
+            var pairs = System.Array.CreateInstance(pairType, 2);
+            for (var i = 0; i < 2; i++)
+            {
+                var pair = System.Activator.CreateInstance(pairType);
+                World.Set(pair, "ItemGem", C<Item>("Gem" + i + "Item").gameObject);
+                _o["Gem" + i + "Item"].GetComponent<Item>().enabled = false;
+                World.Set(pair, "StoneGem", O("StoneGem" + i, false));
+                pairs.SetValue(pair, i);
+            }
+            Add<RainbowStone>(Clickable("Stone", Vector3.zero), ("itemStoneGems", pairs), ("rainbowBridge", O("Bridge", false)), ("_rainbowSound", Clip("rainbow")));
+        });
+        World.Step();
+        Assert.Equal(new[] { true, false, false, false }, outGems.Select(g => g.activeSelf));
+        _o["Mirror"].SetActive(true);
+        World.Step();
+        Assert.Equal(new[] { false, false, false, true }, inGems.Select(g => g.activeSelf));
+        Assert.Equal(new[] { true, false, false, false }, outGems.Select(g => g.activeSelf));
+
+        for (var i = 0; i < 2; i++)
+        {
+            Assert.False(On("Bridge"));
+            items.Selected = _o["Gem" + i + "Item"].GetComponent<Item>();
+            World.Click(GameObject.Find("Stone"));
+            Assert.True(On("StoneGem" + i));
+            Assert.False(On("Gem" + i + "Item"));
+        }
+        Assert.True(On("Bridge"));
+        Assert.Null(GameObject.Find("Stone"));
+        Assert.Equal("rainbow", Sounds());
+    }
+
+    [Fact]
+    public void J46_WingedKeyDropsAtTheLockAndChestCrushesAfterItsDelay()
+    {
+        WingedKeyAndLockLogic key = null;
+        WingedChestCrushing crusher = null;
+        Scene(() =>
+        {
+            Obj("Sound", null, typeof(SoundManager));
+            key = Add<WingedKeyAndLockLogic>(O("Key"), ("_wingedKeyOnAir", O("Air")), ("_wingedKeyEscaping", O("Escaping", false)),
+                ("_wingedKeyReturning", O("Returning", false)), ("_wingedKeyOnGround", O("Ground", false)),
+                ("_wingedKeyOnGroundStuck", O("Stuck", false)), ("_lock", O("Lock", false)), ("_lockWithHoney", O("Honey", false)));
+            crusher = Add<WingedChestCrushing>(O("Crusher"), ("_wingedChestPlaced", O("Chest")), ("_crushingDelay", 1f),
+                ("_toEnable", new[] { O("Pieces", false) }), ("_crushSound", Clip("crush")));
+        });
+        key.Execute();
+        Assert.True(On("Air"));
+        _o["Lock"].SetActive(true);
+        key.Execute();
+        Assert.True(On("Ground"));
+        Assert.False(On("Air"));
+        _o["Returning"].SetActive(true);
+        _o["Lock"].SetActive(false);
+        _o["Honey"].SetActive(true);
+        key.Execute();
+        Assert.True(On("Stuck"));
+        Assert.False(On("Returning"));
+
+        crusher.TryCrushing();
+        World.StepSeconds(0.9f);
+        Assert.True(On("Chest"));
+        World.StepSeconds(0.2f);
+        Assert.False(On("Chest"));
+        Assert.True(On("Pieces"));
+        Assert.Equal("crush", Sounds());
+    }
+
+    [Fact]
+    public void J47_BarrelBreaksInStagesEmeraldBreaksAndCoinFallsOnce()
+    {
+        BarrelBreakManager barrel = null;
+        EmeraldBreakCounter emerald = null;
+        EmeraldAchievementChecker checker = null;
+        CoinFromCeilingManager coin = null;
+        Scene(() =>
+        {
+            Obj("Sound", null, typeof(SoundManager));
+            barrel = Add<BarrelBreakManager>(O("Barrel"), ("_barrel1", O("B1")), ("_barrel2", O("B2", false)), ("_barrel3", O("B3", false)),
+                ("_barrel4", O("B4", false)), ("_barrel5", O("B5", false)), ("_hourglass", O("Hourglass")),
+                ("_breaksmallSound", Clip("small")), ("_breakBigSound", Clip("big")), ("_breakTotalSound", Clip("total")));
+            emerald = Add<EmeraldBreakCounter>(O("Emerald"), ("_hitsToBreak", 3), ("_touchedObj", O("Touched", false)),
+                ("_brokeObj", O("Broke", false)), ("_hiddenDoor", O("Door", false)), ("_touchSound", Clip("touch")), ("_breakSound", Clip("break")));
+            checker = Add<EmeraldAchievementChecker>(O("Checker"), ("_activeCondition", _o["Broke"]), ("_achievement", O("Achievement", false)));
+            coin = Add<CoinFromCeilingManager>(O("Ceiling"), ("_coinAlreadyFell", O("Fell", false)), ("_coinFalling", O("Falling", false)));
+        });
+        for (var i = 0; i < 5; i++)
+        {
+            barrel.HitBarrel();
+        }
+        Assert.True(On("B5"));
+        Assert.False(On("B4") || On("Hourglass"));
+        for (var i = 0; i < 3; i++)
+        {
+            Assert.False(On("Door"));
+            emerald.Touched();
+        }
+        Assert.True(On("Touched") && On("Broke") && On("Door"));
+        checker.Check();
+        Assert.True(On("Achievement"));
+        Assert.Equal("small,small,big,total,touch,touch,break", Sounds());
+
+        coin.AddShake(60);
+        Assert.False(On("Falling"));
+        coin.AddShake(60);
+        Assert.True(On("Falling"));
+        _o["Falling"].SetActive(false);
+        coin.AddShake(100);
+        Assert.False(On("Falling"));
+    }
+
+    [Fact]
+    public void J48_DogWalksAndBarksAndAFallingStalactiteKillsItOnlyInRange()
+    {
+        StalactiteManager manager = null;
+        Scene(() =>
+        {
+            Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 50;
+            Obj("Sound", null, typeof(SoundManager));
+            var dog = Clickable("Dog", Vector3.zero);
+            dog.AddComponent<FramesAnimator>();
+            var d = Add<Dog>(dog, ("_barkSound", Clip("bark")), ("_rightX", 100f), ("_deadlyX", 35f), ("_deadlyDistance", 5f),
+                ("_walkSpeed", 10f), ("_barkTime", 2f), ("_toEnableOnDeath", new[] { O("Bones", false) }), ("_dogCrushSound", Clip("crush")));
+            var stalactite = O("Stalactite");
+            var falling = O("Falling", false);
+            Add<FallingStalactite>(falling, ("_stalactite", stalactite), ("_BreakingStalactite", O("Breaking", false)),
+                ("_endStalactite", O("End", false)), ("_dog", d));
+            manager = Add<StalactiteManager>(O("Manager"), ("_stalactite", stalactite), ("_shakingStalactite", falling),
+                ("_BuildingStalactite", O("Building", false)), ("_dog", d));
+        });
+        var dogT = GameObject.Find("Dog").transform;
+        World.StepSeconds(0.5f);
+        Near(5, dogT.position.x);
+        manager.StartFall();
+        Assert.False(On("Stalactite"));
+        World.StepSeconds(0.8f);
+        Assert.True(On("Breaking"));
+        manager.CheckDog();
+        World.StepSeconds(2.1f);
+        Assert.True(On("Building") && On("Stalactite") && dogT.gameObject.activeSelf);
+        Assert.False(On("Falling") || On("Bones"));
+
+        World.Click(dogT.gameObject);
+        var x = dogT.position.x;
+        Assert.InRange(x, 30, 40);
+        manager.StartFall();
+        World.StepSeconds(0.8f);
+        Assert.Equal(x, dogT.position.x);
+        Assert.False(dogT.gameObject.activeSelf);
+        Assert.True(On("Bones") && On("End"));
+        Assert.Equal("bark,crush", Sounds());
+    }
+
+    [Fact]
+    public void J49_CoralBubblesRiseAndVanishAClickedOnePopsAndOneGoldBubble()
+    {
+        Coral coral = null;
+        Scene(() =>
+        {
+            Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 30;
+            Obj("Sound", null, typeof(SoundManager));
+            var pop = World.MakePrefab(() => new GameObject("Pop"));
+            var bubble = World.MakePrefab(() =>
+            {
+                var b = new GameObject("Bubble", typeof(BoxCollider2D));
+                Add<BubbleSmall>(b, ("_popEffectPrefab", pop), ("_popSound", Clip("pop")));
+                return b;
+            });
+            var c = O("Coral");
+            c.transform.position = new Vector3(0, -20);
+            coral = Add<Coral>(c, ("_bubblePrefab", bubble), ("_height", 20f), ("_bubbleWithGoldCoin", O("Gold", false)),
+                ("_bubbleWithGoldCoinTaken", O("Taken", false)));
+        });
+        coral.EmitBubbles();
+        var count = coral.transform.childCount;
+        Assert.InRange(count, 2, 7);
+        World.Click(coral.transform.GetChild(0).gameObject);
+        Assert.Equal(count - 1, coral.transform.childCount);
+        Assert.NotNull(GameObject.Find("Pop(Clone)"));
+        Assert.Equal("pop", Sounds());
+        World.StepSeconds(1);
+        Assert.All(Enumerable.Range(0, count - 1), i => Assert.True(coral.transform.GetChild(i).position.y > -10));
+        World.StepSeconds(4.1f);
+        Assert.Equal(0, coral.transform.childCount);
+
+        coral.EmitBubbleWithGoldCoin();
+        Assert.True(On("Gold"));
+        _o["Gold"].SetActive(false);
+        _o["Taken"].SetActive(true);
+        coral.EmitBubbleWithGoldCoin();
+        Assert.False(On("Gold"));
+    }
+
+    [Fact]
+    public void J50_NoAirSendsThePlayerBackAndTheInfiniteDoorLoopsToItsReturnRoom()
+    {
+        CameraManager camera = null;
+        Room shore = null, sea = null;
+        Scene(() =>
+        {
+            var ui = Obj("Ui", null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            ui.transform.position = new Vector3(500, 500);
+            Add<ReturnToMenu>(ui, ("_spriteRenderer", ui.GetComponent<SpriteRenderer>()), ("_collider", ui.GetComponent<BoxCollider2D>()));
+            Add<BackButton>(ui, ("_spriteRenderer", ui.GetComponent<SpriteRenderer>()), ("_collider", ui.GetComponent<BoxCollider2D>()));
+            Obj("Sound", null, typeof(SoundManager));
+            shore = Add<Room>(O("Shore"));
+            sea = Add<Room>(O("Sea"), ("toEnable", new[] { O("Air", false) }));
+            sea.transform.position = new Vector3(20, 0);
+            var fake = Add<Room>(O("Fake"));
+            fake.transform.position = new Vector3(40, 0);
+            Add<NoAir>(_o["Air"], ("underWaterHeart", O("Heart", false)), ("airTime", 1f), ("returnTo", shore), ("_outOfWaterSound", Clip("gasp")));
+            camera = Add<CameraManager>(Obj("Camera", null, typeof(Camera)), ("MoveSpeed", 40f), ("InitialRoom", shore),
+                ("_bookUnlockedText", C<TextMeshProUGUI>("Book")));
+            Add<InifniteDoor>(Clickable("Door", Vector3.zero), ("targetRoom", fake), ("returnRoom", sea), ("toActivate", O("Corridor", false)),
+                ("toDisactivate", O("Wall")), ("_deactivateAtTrapEnd", O("Trap")), ("_activateAtTrapEnd", O("TrapEnd", false)));
+        });
+        World.Step();
+        camera.MoveToRoom(sea);
+        World.StepSeconds(0.6f);
+        Assert.Equal(sea, camera.ActiveRoom);
+        Assert.True(On("Air"));
+        World.StepSeconds(1.1f);
+        Assert.False(On("Air"));
+        Assert.Equal("gasp", Sounds());
+        World.StepSeconds(0.6f);
+        Assert.Equal(shore, camera.ActiveRoom);
+
+        _o["Heart"].SetActive(true);
+        World.Click(GameObject.Find("Door"));
+        Assert.True(On("Corridor"));
+        Assert.False(On("Wall"));
+        World.StepSeconds(1.2f);
+        Assert.Equal(sea, camera.ActiveRoom);
+        Near(new Vector3(19.9f, 0.1f), camera.transform.position);
+        Assert.False(On("Trap"));
+        Assert.True(On("TrapEnd"));
+        World.StepSeconds(1.1f);
+        Assert.True(On("Air"));
+        Assert.Equal(sea, camera.ActiveRoom);
+    }
+}
