@@ -324,4 +324,82 @@ public class AmbienceTests : GameTest
         Assert.True(On("Air"));
         Assert.Equal(sea, camera.ActiveRoom);
     }
+
+    [Fact]
+    public void J51_SwitchesAndMessagesEachShowTheirResult()
+    {
+        var speaker = (AudioSource)null;
+        Scene(() =>
+        {
+            Obj("Camera", null, typeof(Camera));
+            Obj("Sound", null, typeof(SoundManager));
+            Add<MakeTotemAngry>(O("Totem"), ("_totemsAngryObj", O("AngryMark", false)), ("_totemsNormal", O("Normal")), ("_totemsAngry", O("Angry", false)));
+            Add<BirdInGardenManager>(O("Garden"), ("_birdStanding", O("Standing")), ("_birdFlying", O("Flying", false)));
+            Add<BirdEscapeAndDropFeather>(O("Escape"), ("_conditionActiveObject", O("Perched")), ("toDisable", new[] { O("Bird") }),
+                ("toEnable", new[] { O("Feather", false) }));
+            Add<WizardEntranceCutscene>(O("Entrance"), ("_firstTimeEnterObj", O("FirstTime")), ("_moveToCutsceneObj", O("Cutscene", false)));
+            Add<TutorialSpell>(O("Tutorial"), ("_tutorialObj", O("Hint", false)), ("_spellObj", O("Spell")), ("_MouseIsUnderstandableObj", O("Understood", false)));
+            Add<DoorIconStatus>(O("DoorStatus"), ("_closeIcon", O("CloseIcon", false)), ("_objActiveWhenClosed", O("Closed")), ("_unvisitedDoorIndicator", O("Unvisited")));
+            Add<BeesMessageHack>(O("Bees", false), ("_understandableObj", O("Understands")), ("messageText", C<TextMeshPro>("BeesText")));
+            Add<MouseWarningsGenerator>(O("Warnings"), ("_message", C<TextMeshPro>("Warn", false)), ("_messageInSecretRoom", C<TextMeshPro>("SecretWarn", false)),
+                ("_messages", new[] { "a", "b" }));
+            Add<GenieController>(O("Genie"), ("_genieMessageText", C<TextMeshPro>("GenieText")), ("_messages", new[] { "x", "y" }));
+            Add<VisitedPercentsUpdate>(O("Map"), ("_notVisitedMarks", Enumerable.Range(0, 6).Select(i => O("Mark" + i, i < 3)).ToList()),
+                ("_percentsText", C<TextMeshPro>("Percents")));
+            Add<TelescopeView>(Clickable("Lens", Vector3.zero), ("_scopeObject", O("Scope")));
+            speaker = C<AudioSource>("Speaker");
+            var call = new UnityEvent();
+            call.AddListener(speaker.gameObject.AddComponent<LocalSoundGenerator>().PlaySound);
+            var drum = Clickable("Drum", new Vector3(6, 0));
+            drum.AddComponent<SpriteRenderer>();
+            Add<Drum>(drum, ("_drumSound", Clip("drum")), ("call", call));
+            Add<BatteringSoundInView>(O("Ram"), ("_audioSource", speaker), ("_batteringSound", Clip("ram")));
+        });
+        World.Step();
+        _o["Totem"].GetComponent<MakeTotemAngry>().Execute();
+        _o["Garden"].GetComponent<BirdInGardenManager>().Execute();
+        _o["Escape"].GetComponent<BirdEscapeAndDropFeather>().Execute();
+        _o["Entrance"].GetComponent<WizardEntranceCutscene>().Execute();
+        _o["Warnings"].GetComponent<MouseWarningsGenerator>().Execute(true);
+        _o["Genie"].GetComponent<GenieController>().ShowGenieMessage();
+        _o["Map"].GetComponent<VisitedPercentsUpdate>().UpdatePercents();
+        _o["Bees"].SetActive(true);
+        _o["Unvisited"].SetActive(false);
+        World.Step();
+        Assert.True(On("Angry") && On("AngryMark") && On("Flying") && On("Feather") && On("Cutscene") && On("Hint") && On("CloseIcon") && On("SecretWarn"));
+        Assert.False(On("Normal") || On("Standing") || On("Bird") || On("Perched") || On("FirstTime") || On("Warn"));
+        Assert.Equal(_o["Escape"], Item.JustObtainedFrom);
+        Assert.Equal("Flowers for honey!", _o["BeesText"].GetComponent<TextMeshPro>().text);
+        Assert.Contains(_o["SecretWarn"].GetComponent<TextMeshPro>().text, new[] { "a", "b" });
+        Assert.Contains(_o["GenieText"].GetComponent<TextMeshPro>().text, new[] { "x", "y" });
+        Assert.Equal("70%", _o["Percents"].GetComponent<TextMeshPro>().text);
+        _o["Genie"].GetComponent<GenieController>().DeleteGenieMessage();
+        Assert.Equal("", _o["GenieText"].GetComponent<TextMeshPro>().text);
+        _o["Understood"].SetActive(true);
+        World.Step();
+        Assert.False(On("Hint") || On("Tutorial"));
+
+        _o["Scope"].transform.position = new Vector3(-1, -1);
+        World.PointAt(new Vector3(1, 1));
+        World.Step();
+        Near(new Vector3(-0.8f, -0.8f), _o["Scope"].transform.position);
+        World.Step(60);
+        Near(new Vector3(1, 1), _o["Scope"].transform.position);
+        World.PointAt(new Vector3(0, 4.5f));
+        World.Step(10);
+        Near(new Vector3(1, 1), _o["Scope"].transform.position);
+
+        var drumObj = GameObject.Find("Drum");
+        World.Click(drumObj);
+        Assert.InRange(drumObj.transform.localScale.x, 1.01f, 1.2f);
+        Assert.NotEqual(Color.white, drumObj.GetComponent<SpriteRenderer>().color);
+        World.StepSeconds(0.2f);
+        Assert.Equal(Vector3.one, drumObj.transform.localScale);
+        Assert.Equal(Color.white, drumObj.GetComponent<SpriteRenderer>().color);
+        _o["Ram"].GetComponent<BatteringSoundInView>().MakeSound();
+        Assert.True(speaker.isPlaying);
+        Assert.Equal("drum", Sounds());
+        Assert.Equal("ram", speaker.Played[1].clip.name);
+        Assert.Equal(0.25f, speaker.Played[1].volume);
+    }
 }
