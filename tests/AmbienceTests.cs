@@ -402,4 +402,109 @@ public class AmbienceTests : GameTest
         Assert.Equal("ram", speaker.Played[1].clip.name);
         Assert.Equal(0.25f, speaker.Played[1].volume);
     }
+
+    [Fact]
+    public void J52_AmbienceMovesScalesFadesAndFlickersThenStopsWhereItsCommentsSay()
+    {
+        var soul = World.MakePrefab(() => new GameObject("Soul"));
+        Scene(() =>
+        {
+            foreach (var type in new[] { typeof(Cloud), typeof(Dragon), typeof(SunStone), typeof(Shaking), typeof(UpDown), typeof(BatFlyingToCamera), typeof(Chest) })
+            {
+                O(type.Name).AddComponent(type);
+            }
+            Add<CloudInDiningRoom>(O("Dining"), ("_minDuration", 1f), ("_maxDuration", 1f));
+            Add<Floater>(O("Float"), ("_duration", 1f));
+            Add<ShipFloater>(O("Ship"), ("_floatingParts", new[] { O("Hull") }));
+            Add<FlyingSoul>(O("Fly"), ("_timeToDestroy", 3f), ("_chanceToNotBurried", 0f), ("_minTimeToGoUp", 1f), ("_maxTimeToGoUp", 1f));
+            var cleanse = C<SpriteRenderer>("Cleanse");
+            cleanse.color = new Color(1, 0, 0, 0.5f);
+            Add<ClansingSoul>(cleanse.gameObject, ("_timeToDestroy", 3f), ("_minTimeToCleansed", 1f), ("_maxTimeToCleansed", 1f), ("_spriteRenderer", cleanse));
+            Add<SoulsEmitter>(O("Emitter"), ("_soulLvl0", soul));
+            Add<LightController>(O("Glow"), ("_light", C<Light>("GlowLight")));
+            Add<LightChanger>(O("Pulse"), ("_light", C<Light>("PulseLight")));
+            Add<DancingFire>(O("Fire"), ("_light", C<Light>("FireLight")));
+            var door = C<SpriteRenderer>("GateDoor");
+            Add<WizardMainGate>(O("Gate"), ("_audioSource", C<AudioSource>("GateSpeaker")), ("_ramSound", Clip("ram")), ("_doorToRam", door.gameObject),
+                ("_doorToRamSpriteRenderer", door), ("_roomToShake", O("Hall")), ("_ramInterval", 1f), ("_roomShakeDuration", 0.5f), ("_punchColor", Color.red));
+            var basics = O("Basics").AddComponent<Basics>();
+            (basics.cubeA, basics.cubeB) = (O("CubeA").transform, O("CubeB").transform);
+            O("Seq").AddComponent<Sequences>().target = O("Target").transform;
+        });
+        Vector3 P(string name) => _o[name].transform.localPosition;
+        Vector3 S(string name) => _o[name].transform.localScale;
+        float L(string name) => _o[name].GetComponent<Light>().intensity;
+        var door = _o["GateDoor"].GetComponent<SpriteRenderer>();
+        var rams = _o["GateSpeaker"].GetComponent<AudioSource>().Played;
+
+        At(0.5f);
+        Assert.InRange(S("BatFlyingToCamera").x, 2, 9);
+        Assert.InRange(P("Shaking").magnitude, 0.01f, 1);
+        Assert.NotEqual(Vector3.one, S("Chest"));
+        Assert.InRange(P("Hull").y, 1, 4);
+        At(0.76f);
+        Assert.Equal(-1, P("UpDown").y);
+        At(1);
+        Near(new Vector3(-2, 2), P("CubeA"));
+        Near(new Vector3(-2, 2), P("CubeB"));
+        Near(1.5f, L("PulseLight"));
+        Near(-5, P("Float").y);
+        Assert.Equal(5, P("Hull").y);
+        var diningX = P("Dining").x;
+        Near(100, Mathf.Abs(diningX));
+        At(1.08f);
+        Assert.Equal(Color.red, door.color);
+        Assert.NotEqual(Vector3.one, S("GateDoor"));
+        Assert.NotEqual(Vector3.zero, P("Hall"));
+        Assert.Single(rams);
+        At(1.3f);
+        Assert.Equal(Color.white, door.color);
+        Assert.Equal(Vector3.one, S("GateDoor"));
+        Assert.False(On("BatFlyingToCamera"));
+        Near(10, S("BatFlyingToCamera").x);
+        Assert.Equal(Vector3.one, S("Chest"));
+        Assert.Equal(-2, P("UpDown").y);
+        Assert.Equal(new Color(1, 1, 1, 0.5f), _o["Cleanse"].GetComponent<SpriteRenderer>().color);
+        Near(-13, P("Cleanse").y, 0.1f);
+        Assert.InRange(P("Fly").x, 10, 10.5f);
+        Assert.InRange(P("Fly").y, 0.4f, 0.7f);
+        Assert.InRange(L("GlowLight"), 0.1f, 1.4f);
+        At(2);
+        Near(Vector3.zero, P("CubeA"));
+        Near(Vector3.zero, P("CubeB"));
+        Near(1, L("PulseLight"));
+        Near(0, P("Float").y);
+        Near(5, P("SunStone").y);
+        Assert.Equal(Vector3.zero, P("Hall"));
+        Near(-diningX, P("Dining").x);
+        Near(new Vector3(4, 2), P("Target"));
+        Near(0.2f, S("Target").y);
+        Near(135, _o["Target"].transform.eulerAngles.y);
+        At(2.5f);
+        _o["Ship"].SetActive(false);
+        Assert.Equal(0, P("Hull").y);
+        At(3);
+        Assert.Equal(0, P("Hull").y);
+        Near(1.5f, L("GlowLight"));
+        At(3.5f);
+        Assert.True(!_o["Fly"] && !_o["Cleanse"]);
+        Assert.NotNull(GameObject.Find("Soul(Clone)"));
+        Assert.Equal(3, rams.Count);
+        Assert.Equal(Mathf.Round(P("Cloud").x), P("Cloud").x);
+        Assert.InRange(P("Cloud").y, 25, 44);
+        At(8.1f);
+        Near(Vector3.zero, P("Target"));
+        Near(Vector3.one, S("Target"));
+        var flames = new HashSet<float>();
+        while (World.Frame < 755)
+        {
+            World.Step(25);
+            flames.Add(L("FireLight"));
+        }
+        Assert.True(flames.Count > 5 && flames.All(f => f >= 0.8f && f <= 1.5f));
+        _o["Fire"].SetActive(false);
+        Assert.Equal(0.8f, L("FireLight"));
+        Assert.False(On("Dragon"));
+        Assert.Equal(-100, P("Dragon").x);
+    }
 }
