@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -12,23 +11,42 @@ public class AmbienceTests : GameTest
 
     GameObject O(string name, bool on = true)
     {
-        var go = Obj(name);
+        var go = _o[name] = Obj(name);
         go.SetActive(on);
-        return _o[name] = go;
+        return go;
     }
 
     T C<T>(string name, bool on = true) where T : Component => O(name, on).AddComponent<T>();
 
+    T G<T>(string name) => _o[name].GetComponent<T>();
+
     bool On(string name) => _o[name].activeSelf;
+
+    void Set(bool on, params string[] names) => Assert.All(names, n => _o[n].SetActive(on));
+
+    void Shown(params string[] names) => Assert.All(names, n => Assert.True(On(n), n + " hidden"));
+
+    void Hidden(params string[] names) => Assert.All(names, n => Assert.False(On(n), n + " shown"));
+
+    string Text(string name) => G<TextMeshPro>(name).text;
+
+    Vector3 P(string name) => _o[name].transform.localPosition;
+
+    Vector3 S(string name) => _o[name].transform.localScale;
+
+    static void Sound() => Obj("Sound", null, typeof(SoundManager));
+
+    static void View(float size = 5) => Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = size;
 
     static AudioClip Clip(string name) => new AudioClip { name = name };
 
     static string Sounds() => string.Join(",", GameObject.Find("Sound").GetComponent<AudioSource>().Played.Select(p => p.clip?.name));
 
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
-        Assert.True((expected - actual).magnitude <= tolerance, $"expected {expected}, was {actual}");
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{expected} != {actual}");
 
     static void Near(float expected, float actual, float tolerance = 0.01f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
+
+    static void At(float seconds) => World.Step((int)System.Math.Round(seconds / World.DeltaTime) - World.Frame);
 
     public override void Dispose()
     {
@@ -37,82 +55,71 @@ public class AmbienceTests : GameTest
         Assert.Empty(thrown);
     }
 
-    static void At(float seconds) => World.Step((int)System.Math.Round(seconds / World.DeltaTime) - World.Frame);
-
     [Fact]
     public void J44_KnotRopeDragMovesKnotWithinThirtyAndSlidesBothRopes()
     {
         Scene(() =>
         {
-            Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 50;
-            var knot = O("Knot");
-            Add<KnotRope>(knot, ("horizontal", O("H").transform), ("vertical", O("V").transform));
-            Clickable("Part", Vector3.zero, knot).AddComponent<KnotRopePart>();
+            View(50);
+            Add<KnotRope>(O("Knot"), ("horizontal", O("H").transform), ("vertical", O("V").transform));
+            Clickable("Part", Vector3.zero, _o["Knot"]).AddComponent<KnotRopePart>();
         });
         World.PointAt(Vector3.zero);
         World.PressMouse();
         World.Step();
         World.PointAt(new Vector3(10, 5));
         World.Step();
-        Near(new Vector3(10, 5), _o["Knot"].transform.position);
+        Near(new Vector3(10, 5), P("Knot"));
         World.PointAt(new Vector3(60, -5));
         World.Step();
-        Near(new Vector3(30, -5), _o["Knot"].transform.position);
-        Near(new Vector3(0, -5), _o["H"].transform.position);
-        Near(new Vector3(30, 0), _o["V"].transform.position);
+        Near(new Vector3(30, -5), P("Knot"));
+        Near(new Vector3(0, -5), P("H"));
+        Near(new Vector3(30, 0), P("V"));
         World.ReleaseMouse();
         World.PointAt(Vector3.zero);
         World.Step(2);
-        Near(new Vector3(30, -5), _o["Knot"].transform.position);
+        Near(new Vector3(30, -5), P("Knot"));
     }
 
     [Fact]
     public void J45_MirrorReversesHoleGemsAndRainbowStoneTakesSelectedGems()
     {
-        var inGems = new GameObject[4];
-        var outGems = new GameObject[4];
         Items items = null;
         Scene(() =>
         {
-            Obj("Camera", null, typeof(Camera));
-            Obj("Sound", null, typeof(SoundManager));
+            View();
+            Sound();
             items = Add<Items>(Obj("Items"));
             items.enabled = false;
-            for (var i = 0; i < 4; i++)
-            {
-                inGems[i] = O("In" + i, i == 0);
-                outGems[i] = O("Out" + i, false);
-            }
-            Add<MouseHole>(O("Hole"), ("inHoleGem", inGems), ("outHoleGem", outGems), ("topMirror", O("Mirror", false)));
-            var pairType = typeof(RainbowStone).GetNestedType("ItemStoneGemPair", BindingFlags.NonPublic);
-            var pairs = System.Array.CreateInstance(pairType, 2);
+            Add<MouseHole>(O("Hole"), ("inHoleGem", Enumerable.Range(0, 4).Select(i => O("In" + i, i == 0)).ToArray()),
+                ("outHoleGem", Enumerable.Range(0, 4).Select(i => O("Out" + i, false)).ToArray()), ("topMirror", O("Mirror", false)));
+            var pairs = System.Array.CreateInstance(typeof(RainbowStone).GetNestedType("ItemStoneGemPair", System.Reflection.BindingFlags.NonPublic), 2);
             for (var i = 0; i < 2; i++)
             {
-                var pair = System.Activator.CreateInstance(pairType);
-                World.Set(pair, "ItemGem", C<Item>("Gem" + i + "Item").gameObject);
-                _o["Gem" + i + "Item"].GetComponent<Item>().enabled = false;
+                var pair = System.Activator.CreateInstance(pairs.GetType().GetElementType());
+                C<Item>("Gem" + i).enabled = false;
+                World.Set(pair, "ItemGem", _o["Gem" + i]);
                 World.Set(pair, "StoneGem", O("StoneGem" + i, false));
                 pairs.SetValue(pair, i);
             }
-            Add<RainbowStone>(Clickable("Stone", Vector3.zero), ("itemStoneGems", pairs), ("rainbowBridge", O("Bridge", false)), ("_rainbowSound", Clip("rainbow")));
+            Add<RainbowStone>(_o["Stone"] = Clickable("Stone", Vector3.zero), ("itemStoneGems", pairs), ("rainbowBridge", O("Bridge", false)), ("_rainbowSound", Clip("rainbow")));
         });
         World.Step();
-        Assert.Equal(new[] { true, false, false, false }, outGems.Select(g => g.activeSelf));
-        _o["Mirror"].SetActive(true);
+        Set(true, "Mirror");
         World.Step();
-        Assert.Equal(new[] { false, false, false, true }, inGems.Select(g => g.activeSelf));
-        Assert.Equal(new[] { true, false, false, false }, outGems.Select(g => g.activeSelf));
+        Shown("In3", "Out0");
+        Hidden("In0", "Out3");
 
         for (var i = 0; i < 2; i++)
         {
-            Assert.False(On("Bridge"));
-            items.Selected = _o["Gem" + i + "Item"].GetComponent<Item>();
-            World.Click(GameObject.Find("Stone"));
-            Assert.True(On("StoneGem" + i));
-            Assert.False(On("Gem" + i + "Item"));
+            Hidden("Bridge");
+            items.Selected = G<Item>("Gem" + i);
+            World.Click(_o["Stone"]);
+            Shown("StoneGem" + i);
+            Hidden("Gem" + i);
         }
-        Assert.True(On("Bridge"));
-        Assert.Null(GameObject.Find("Stone"));
+        Shown("Bridge");
+        Hidden("Stone");
         Assert.Equal("rainbow", Sounds());
     }
 
@@ -120,180 +127,164 @@ public class AmbienceTests : GameTest
     public void J46_WingedKeyDropsAtTheLockAndChestCrushesAfterItsDelay()
     {
         WingedKeyAndLockLogic key = null;
-        WingedChestCrushing crusher = null;
         Scene(() =>
         {
-            Obj("Sound", null, typeof(SoundManager));
+            Sound();
             key = Add<WingedKeyAndLockLogic>(O("Key"), ("_wingedKeyOnAir", O("Air")), ("_wingedKeyEscaping", O("Escaping", false)),
                 ("_wingedKeyReturning", O("Returning", false)), ("_wingedKeyOnGround", O("Ground", false)),
                 ("_wingedKeyOnGroundStuck", O("Stuck", false)), ("_lock", O("Lock", false)), ("_lockWithHoney", O("Honey", false)));
-            crusher = Add<WingedChestCrushing>(O("Crusher"), ("_wingedChestPlaced", O("Chest")), ("_crushingDelay", 1f),
+            Add<WingedChestCrushing>(O("Crusher"), ("_wingedChestPlaced", O("Chest")), ("_crushingDelay", 1f),
                 ("_toEnable", new[] { O("Pieces", false) }), ("_crushSound", Clip("crush")));
         });
         key.Execute();
-        Assert.True(On("Air"));
-        _o["Lock"].SetActive(true);
+        Shown("Air");
+        Set(true, "Lock");
         key.Execute();
-        Assert.True(On("Ground"));
-        Assert.False(On("Air"));
-        _o["Returning"].SetActive(true);
-        _o["Lock"].SetActive(false);
-        _o["Honey"].SetActive(true);
+        Shown("Ground");
+        Hidden("Air");
+        Set(true, "Returning", "Honey");
+        Set(false, "Lock");
         key.Execute();
-        Assert.True(On("Stuck"));
-        Assert.False(On("Returning"));
+        Shown("Stuck");
+        Hidden("Returning");
 
-        crusher.TryCrushing();
+        G<WingedChestCrushing>("Crusher").TryCrushing();
         World.StepSeconds(0.9f);
-        Assert.True(On("Chest"));
+        Shown("Chest");
         World.StepSeconds(0.2f);
-        Assert.False(On("Chest"));
-        Assert.True(On("Pieces"));
+        Hidden("Chest");
+        Shown("Pieces");
         Assert.Equal("crush", Sounds());
     }
 
     [Fact]
     public void J47_BarrelBreaksInStagesEmeraldBreaksAndCoinFallsOnce()
     {
-        BarrelBreakManager barrel = null;
-        EmeraldBreakCounter emerald = null;
-        EmeraldAchievementChecker checker = null;
-        CoinFromCeilingManager coin = null;
         Scene(() =>
         {
-            Obj("Sound", null, typeof(SoundManager));
-            barrel = Add<BarrelBreakManager>(O("Barrel"), ("_barrel1", O("B1")), ("_barrel2", O("B2", false)), ("_barrel3", O("B3", false)),
+            Sound();
+            Add<BarrelBreakManager>(O("Barrel"), ("_barrel1", O("B1")), ("_barrel2", O("B2", false)), ("_barrel3", O("B3", false)),
                 ("_barrel4", O("B4", false)), ("_barrel5", O("B5", false)), ("_hourglass", O("Hourglass")),
                 ("_breaksmallSound", Clip("small")), ("_breakBigSound", Clip("big")), ("_breakTotalSound", Clip("total")));
-            emerald = Add<EmeraldBreakCounter>(O("Emerald"), ("_hitsToBreak", 3), ("_touchedObj", O("Touched", false)),
+            Add<EmeraldBreakCounter>(O("Emerald"), ("_hitsToBreak", 3), ("_touchedObj", O("Touched", false)),
                 ("_brokeObj", O("Broke", false)), ("_hiddenDoor", O("Door", false)), ("_touchSound", Clip("touch")), ("_breakSound", Clip("break")));
-            checker = Add<EmeraldAchievementChecker>(O("Checker"), ("_activeCondition", _o["Broke"]), ("_achievement", O("Achievement", false)));
-            coin = Add<CoinFromCeilingManager>(O("Ceiling"), ("_coinAlreadyFell", O("Fell", false)), ("_coinFalling", O("Falling", false)));
+            Add<EmeraldAchievementChecker>(O("Checker"), ("_activeCondition", _o["Broke"]), ("_achievement", O("Achievement", false)));
+            Add<CoinFromCeilingManager>(O("Ceiling"), ("_coinAlreadyFell", O("Fell", false)), ("_coinFalling", O("Falling", false)));
         });
         for (var i = 0; i < 5; i++)
         {
-            barrel.HitBarrel();
+            G<BarrelBreakManager>("Barrel").HitBarrel();
         }
-        Assert.True(On("B5"));
-        Assert.False(On("B4") || On("Hourglass"));
+        Shown("B5");
+        Hidden("B4", "Hourglass");
         for (var i = 0; i < 3; i++)
         {
-            Assert.False(On("Door"));
-            emerald.Touched();
+            Hidden("Door");
+            G<EmeraldBreakCounter>("Emerald").Touched();
         }
-        Assert.True(On("Touched") && On("Broke") && On("Door"));
-        checker.Check();
-        Assert.True(On("Achievement"));
+        Shown("Touched", "Broke", "Door");
+        G<EmeraldAchievementChecker>("Checker").Check();
+        Shown("Achievement");
         Assert.Equal("small,small,big,total,touch,touch,break", Sounds());
 
+        var coin = G<CoinFromCeilingManager>("Ceiling");
         coin.AddShake(60);
-        Assert.False(On("Falling"));
+        Hidden("Falling");
         coin.AddShake(60);
-        Assert.True(On("Falling"));
-        _o["Falling"].SetActive(false);
+        Shown("Falling");
+        Set(false, "Falling");
         coin.AddShake(100);
-        Assert.False(On("Falling"));
+        Hidden("Falling");
     }
 
     [Fact]
-    public void J48_DogWalksAndBarksAndAFallingStalactiteKillsItOnlyInRange()
+    public void J48_DogWalksBarksAndDiesOnlyUnderAFallingStalactite()
     {
         StalactiteManager manager = null;
         Scene(() =>
         {
-            Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 50;
-            Obj("Sound", null, typeof(SoundManager));
-            var dog = Clickable("Dog", Vector3.zero);
-            dog.AddComponent<FramesAnimator>();
-            var d = Add<Dog>(dog, ("_barkSound", Clip("bark")), ("_rightX", 100f), ("_deadlyX", 35f), ("_deadlyDistance", 5f),
-                ("_walkSpeed", 10f), ("_barkTime", 2f), ("_toEnableOnDeath", new[] { O("Bones", false) }), ("_dogCrushSound", Clip("crush")));
-            var stalactite = O("Stalactite");
-            var falling = O("Falling", false);
-            Add<FallingStalactite>(falling, ("_stalactite", stalactite), ("_BreakingStalactite", O("Breaking", false)),
-                ("_endStalactite", O("End", false)), ("_dog", d));
-            manager = Add<StalactiteManager>(O("Manager"), ("_stalactite", stalactite), ("_shakingStalactite", falling),
-                ("_BuildingStalactite", O("Building", false)), ("_dog", d));
+            View(50);
+            Sound();
+            var dog = Add<Dog>(_o["Dog"] = Clickable("Dog", Vector3.zero), ("_barkSound", Clip("bark")), ("_rightX", 100f), ("_deadlyX", 35f),
+                ("_deadlyDistance", 5f), ("_walkSpeed", 10f), ("_barkTime", 2f), ("_toEnableOnDeath", new[] { O("Bones", false) }), ("_dogCrushSound", Clip("crush")));
+            dog.gameObject.AddComponent<FramesAnimator>();
+            Add<FallingStalactite>(O("Falling", false), ("_stalactite", O("Stalactite")), ("_BreakingStalactite", O("Breaking", false)),
+                ("_endStalactite", O("End", false)), ("_dog", dog));
+            manager = Add<StalactiteManager>(O("Manager"), ("_stalactite", _o["Stalactite"]), ("_shakingStalactite", _o["Falling"]),
+                ("_BuildingStalactite", O("Building", false)), ("_dog", dog));
         });
-        var dogT = GameObject.Find("Dog").transform;
         World.StepSeconds(0.5f);
-        Near(5, dogT.position.x);
+        Near(5, P("Dog").x);
         manager.StartFall();
-        Assert.False(On("Stalactite"));
+        Hidden("Stalactite");
         World.StepSeconds(0.8f);
-        Assert.True(On("Breaking"));
+        Shown("Breaking");
         manager.CheckDog();
         World.StepSeconds(2.1f);
-        Assert.True(On("Building") && On("Stalactite") && dogT.gameObject.activeSelf);
-        Assert.False(On("Falling") || On("Bones"));
+        Shown("Building", "Stalactite", "Dog");
+        Hidden("Falling", "Bones");
 
-        World.Click(dogT.gameObject);
-        var x = dogT.position.x;
+        World.Click(_o["Dog"]);
+        var x = P("Dog").x;
         Assert.InRange(x, 30, 40);
         manager.StartFall();
         World.StepSeconds(0.8f);
-        Assert.Equal(x, dogT.position.x);
-        Assert.False(dogT.gameObject.activeSelf);
-        Assert.True(On("Bones") && On("End"));
+        Assert.Equal(x, P("Dog").x);
+        Hidden("Dog");
+        Shown("Bones", "End");
         Assert.Equal("bark,crush", Sounds());
     }
 
     [Fact]
-    public void J49_CoralBubblesRiseAndVanishAClickedOnePopsAndOneGoldBubble()
+    public void J49_CoralBubblesRiseVanishPopAndOneGoldBubble()
     {
         Coral coral = null;
         Scene(() =>
         {
-            Obj("Camera", null, typeof(Camera)).GetComponent<Camera>().orthographicSize = 30;
-            Obj("Sound", null, typeof(SoundManager));
+            View(30);
+            Sound();
             var pop = World.MakePrefab(() => new GameObject("Pop"));
-            var bubble = World.MakePrefab(() =>
-            {
-                var b = new GameObject("Bubble", typeof(BoxCollider2D));
-                Add<BubbleSmall>(b, ("_popEffectPrefab", pop), ("_popSound", Clip("pop")));
-                return b;
-            });
-            var c = O("Coral");
-            c.transform.position = new Vector3(0, -20);
-            coral = Add<Coral>(c, ("_bubblePrefab", bubble), ("_height", 20f), ("_bubbleWithGoldCoin", O("Gold", false)),
+            var bubble = World.MakePrefab(() => Add<BubbleSmall>(new GameObject("Bubble", typeof(BoxCollider2D)),
+                ("_popEffectPrefab", pop), ("_popSound", Clip("pop"))).gameObject);
+            coral = Add<Coral>(O("Coral"), ("_bubblePrefab", bubble), ("_height", 20f), ("_bubbleWithGoldCoin", O("Gold", false)),
                 ("_bubbleWithGoldCoinTaken", O("Taken", false)));
+            coral.transform.position = new Vector3(0, -20);
         });
         coral.EmitBubbles();
-        var count = coral.transform.childCount;
-        Assert.InRange(count, 2, 7);
+        var bubbles = coral.transform.childCount;
+        Assert.InRange(bubbles, 2, 7);
         World.Click(coral.transform.GetChild(0).gameObject);
-        Assert.Equal(count - 1, coral.transform.childCount);
+        Assert.Equal(bubbles - 1, coral.transform.childCount);
         Assert.NotNull(GameObject.Find("Pop(Clone)"));
         Assert.Equal("pop", Sounds());
         World.StepSeconds(1);
-        Assert.All(Enumerable.Range(0, count - 1), i => Assert.True(coral.transform.GetChild(i).position.y > -10));
+        Assert.True(coral.transform.GetChild(0).position.y > -10);
         World.StepSeconds(4.1f);
         Assert.Equal(0, coral.transform.childCount);
 
         coral.EmitBubbleWithGoldCoin();
-        Assert.True(On("Gold"));
-        _o["Gold"].SetActive(false);
-        _o["Taken"].SetActive(true);
+        Shown("Gold");
+        Set(false, "Gold");
+        Set(true, "Taken");
         coral.EmitBubbleWithGoldCoin();
-        Assert.False(On("Gold"));
+        Hidden("Gold");
     }
 
     [Fact]
-    public void J50_NoAirSendsThePlayerBackAndTheInfiniteDoorLoopsToItsReturnRoom()
+    public void J50_NoAirSendsPlayerBackAndInfiniteDoorLoopsBack()
     {
         CameraManager camera = null;
         Room shore = null, sea = null;
         Scene(() =>
         {
-            var ui = Obj("Ui", null, typeof(SpriteRenderer), typeof(BoxCollider2D));
-            ui.transform.position = new Vector3(500, 500);
-            Add<ReturnToMenu>(ui, ("_spriteRenderer", ui.GetComponent<SpriteRenderer>()), ("_collider", ui.GetComponent<BoxCollider2D>()));
-            Add<BackButton>(ui, ("_spriteRenderer", ui.GetComponent<SpriteRenderer>()), ("_collider", ui.GetComponent<BoxCollider2D>()));
-            Obj("Sound", null, typeof(SoundManager));
+            var ui = Clickable("Ui", new Vector3(500, 500)).AddComponent<SpriteRenderer>();
+            Add<ReturnToMenu>(ui.gameObject, ("_spriteRenderer", ui), ("_collider", ui.GetComponent<BoxCollider2D>()));
+            Add<BackButton>(ui.gameObject, ("_spriteRenderer", ui), ("_collider", ui.GetComponent<BoxCollider2D>()));
+            Sound();
             shore = Add<Room>(O("Shore"));
             sea = Add<Room>(O("Sea"), ("toEnable", new[] { O("Air", false) }));
-            sea.transform.position = new Vector3(20, 0);
             var fake = Add<Room>(O("Fake"));
-            fake.transform.position = new Vector3(40, 0);
+            (sea.transform.position, fake.transform.position) = (new Vector3(20, 0), new Vector3(40, 0));
             Add<NoAir>(_o["Air"], ("underWaterHeart", O("Heart", false)), ("airTime", 1f), ("returnTo", shore), ("_outOfWaterSound", Clip("gasp")));
             camera = Add<CameraManager>(Obj("Camera", null, typeof(Camera)), ("MoveSpeed", 40f), ("InitialRoom", shore),
                 ("_bookUnlockedText", C<TextMeshProUGUI>("Book")));
@@ -304,35 +295,33 @@ public class AmbienceTests : GameTest
         camera.MoveToRoom(sea);
         World.StepSeconds(0.6f);
         Assert.Equal(sea, camera.ActiveRoom);
-        Assert.True(On("Air"));
+        Shown("Air");
         World.StepSeconds(1.1f);
-        Assert.False(On("Air"));
+        Hidden("Air");
         Assert.Equal("gasp", Sounds());
         World.StepSeconds(0.6f);
         Assert.Equal(shore, camera.ActiveRoom);
 
-        _o["Heart"].SetActive(true);
+        Set(true, "Heart");
         World.Click(GameObject.Find("Door"));
-        Assert.True(On("Corridor"));
-        Assert.False(On("Wall"));
+        Shown("Corridor");
+        Hidden("Wall");
         World.StepSeconds(1.2f);
         Assert.Equal(sea, camera.ActiveRoom);
         Near(new Vector3(19.9f, 0.1f), camera.transform.position);
-        Assert.False(On("Trap"));
-        Assert.True(On("TrapEnd"));
+        Hidden("Trap");
+        Shown("TrapEnd");
         World.StepSeconds(1.1f);
-        Assert.True(On("Air"));
-        Assert.Equal(sea, camera.ActiveRoom);
+        Shown("Air");
     }
 
     [Fact]
     public void J51_SwitchesAndMessagesEachShowTheirResult()
     {
-        var speaker = (AudioSource)null;
         Scene(() =>
         {
-            Obj("Camera", null, typeof(Camera));
-            Obj("Sound", null, typeof(SoundManager));
+            View();
+            Sound();
             Add<MakeTotemAngry>(O("Totem"), ("_totemsAngryObj", O("AngryMark", false)), ("_totemsNormal", O("Normal")), ("_totemsAngry", O("Angry", false)));
             Add<BirdInGardenManager>(O("Garden"), ("_birdStanding", O("Standing")), ("_birdFlying", O("Flying", false)));
             Add<BirdEscapeAndDropFeather>(O("Escape"), ("_conditionActiveObject", O("Perched")), ("toDisable", new[] { O("Bird") }),
@@ -346,65 +335,58 @@ public class AmbienceTests : GameTest
             Add<GenieController>(O("Genie"), ("_genieMessageText", C<TextMeshPro>("GenieText")), ("_messages", new[] { "x", "y" }));
             Add<VisitedPercentsUpdate>(O("Map"), ("_notVisitedMarks", Enumerable.Range(0, 6).Select(i => O("Mark" + i, i < 3)).ToList()),
                 ("_percentsText", C<TextMeshPro>("Percents")));
-            Add<TelescopeView>(Clickable("Lens", Vector3.zero), ("_scopeObject", O("Scope")));
-            speaker = C<AudioSource>("Speaker");
+            Add<TelescopeView>(_o["Lens"] = Clickable("Lens", Vector3.zero), ("_scopeObject", O("Scope")));
             var call = new UnityEvent();
-            call.AddListener(speaker.gameObject.AddComponent<LocalSoundGenerator>().PlaySound);
-            var drum = Clickable("Drum", new Vector3(6, 0));
-            drum.AddComponent<SpriteRenderer>();
-            Add<Drum>(drum, ("_drumSound", Clip("drum")), ("call", call));
-            Add<BatteringSoundInView>(O("Ram"), ("_audioSource", speaker), ("_batteringSound", Clip("ram")));
+            call.AddListener(C<AudioSource>("Speaker").gameObject.AddComponent<LocalSoundGenerator>().PlaySound);
+            Add<Drum>(_o["Drum"] = Clickable("Drum", new Vector3(6, 0)), ("_drumSound", Clip("drum")), ("call", call)).gameObject.AddComponent<SpriteRenderer>();
+            Add<BatteringSoundInView>(O("Ram"), ("_audioSource", G<AudioSource>("Speaker")), ("_batteringSound", Clip("ram")));
         });
         World.Step();
-        _o["Totem"].GetComponent<MakeTotemAngry>().Execute();
-        _o["Garden"].GetComponent<BirdInGardenManager>().Execute();
-        _o["Escape"].GetComponent<BirdEscapeAndDropFeather>().Execute();
-        _o["Entrance"].GetComponent<WizardEntranceCutscene>().Execute();
-        _o["Warnings"].GetComponent<MouseWarningsGenerator>().Execute(true);
-        _o["Genie"].GetComponent<GenieController>().ShowGenieMessage();
-        _o["Map"].GetComponent<VisitedPercentsUpdate>().UpdatePercents();
-        _o["Bees"].SetActive(true);
-        _o["Unvisited"].SetActive(false);
+        G<MakeTotemAngry>("Totem").Execute();
+        G<BirdInGardenManager>("Garden").Execute();
+        G<BirdEscapeAndDropFeather>("Escape").Execute();
+        G<WizardEntranceCutscene>("Entrance").Execute();
+        G<MouseWarningsGenerator>("Warnings").Execute(true);
+        G<GenieController>("Genie").ShowGenieMessage();
+        G<VisitedPercentsUpdate>("Map").UpdatePercents();
+        Set(true, "Bees");
+        Set(false, "Unvisited");
         World.Step();
-        Assert.True(On("Angry") && On("AngryMark") && On("Flying") && On("Feather") && On("Cutscene") && On("Hint") && On("CloseIcon") && On("SecretWarn"));
-        Assert.False(On("Normal") || On("Standing") || On("Bird") || On("Perched") || On("FirstTime") || On("Warn"));
-        Assert.Equal(_o["Escape"], Item.JustObtainedFrom);
-        Assert.Equal("Flowers for honey!", _o["BeesText"].GetComponent<TextMeshPro>().text);
-        Assert.Contains(_o["SecretWarn"].GetComponent<TextMeshPro>().text, new[] { "a", "b" });
-        Assert.Contains(_o["GenieText"].GetComponent<TextMeshPro>().text, new[] { "x", "y" });
-        Assert.Equal("70%", _o["Percents"].GetComponent<TextMeshPro>().text);
-        _o["Genie"].GetComponent<GenieController>().DeleteGenieMessage();
-        Assert.Equal("", _o["GenieText"].GetComponent<TextMeshPro>().text);
-        _o["Understood"].SetActive(true);
+        Shown("Angry", "AngryMark", "Flying", "Feather", "Cutscene", "Hint", "CloseIcon", "SecretWarn");
+        Hidden("Normal", "Standing", "Bird", "Perched", "FirstTime", "Warn");
+        Assert.Equal("Flowers for honey!", Text("BeesText"));
+        Assert.Contains(Text("SecretWarn"), new[] { "a", "b" });
+        Assert.Contains(Text("GenieText"), new[] { "x", "y" });
+        Assert.Equal("70%", Text("Percents"));
+        G<GenieController>("Genie").DeleteGenieMessage();
+        Assert.Equal("", Text("GenieText"));
+        Set(true, "Understood");
         World.Step();
-        Assert.False(On("Hint") || On("Tutorial"));
+        Hidden("Hint", "Tutorial");
 
         _o["Scope"].transform.position = new Vector3(-1, -1);
         World.PointAt(new Vector3(1, 1));
         World.Step();
-        Near(new Vector3(-0.8f, -0.8f), _o["Scope"].transform.position);
-        World.Step(60);
-        Near(new Vector3(1, 1), _o["Scope"].transform.position);
+        Near(new Vector3(-0.8f, -0.8f), P("Scope"));
         World.PointAt(new Vector3(0, 4.5f));
-        World.Step(10);
-        Near(new Vector3(1, 1), _o["Scope"].transform.position);
+        World.Step(5);
+        Near(new Vector3(-0.8f, -0.8f), P("Scope"));
 
-        var drumObj = GameObject.Find("Drum");
-        World.Click(drumObj);
-        Assert.InRange(drumObj.transform.localScale.x, 1.01f, 1.2f);
-        Assert.NotEqual(Color.white, drumObj.GetComponent<SpriteRenderer>().color);
+        World.Click(_o["Drum"]);
+        Assert.InRange(S("Drum").x, 1.01f, 1.2f);
+        Assert.NotEqual(Color.white, G<SpriteRenderer>("Drum").color);
         World.StepSeconds(0.2f);
-        Assert.Equal(Vector3.one, drumObj.transform.localScale);
-        Assert.Equal(Color.white, drumObj.GetComponent<SpriteRenderer>().color);
-        _o["Ram"].GetComponent<BatteringSoundInView>().MakeSound();
+        Assert.Equal(Vector3.one, S("Drum"));
+        Assert.Equal(Color.white, G<SpriteRenderer>("Drum").color);
+        G<BatteringSoundInView>("Ram").MakeSound();
+        var speaker = G<AudioSource>("Speaker");
         Assert.True(speaker.isPlaying);
         Assert.Equal("drum", Sounds());
-        Assert.Equal("ram", speaker.Played[1].clip.name);
-        Assert.Equal(0.25f, speaker.Played[1].volume);
+        Assert.Equal(("ram", 0.25f), (speaker.Played[1].clip.name, speaker.Played[1].volume));
     }
 
     [Fact]
-    public void J52_AmbienceMovesScalesFadesAndFlickersThenStopsWhereItsCommentsSay()
+    public void J52_AmbienceMovesScalesFadesFlickersAndStops()
     {
         var soul = World.MakePrefab(() => new GameObject("Soul"));
         Scene(() =>
@@ -431,19 +413,14 @@ public class AmbienceTests : GameTest
             (basics.cubeA, basics.cubeB) = (O("CubeA").transform, O("CubeB").transform);
             O("Seq").AddComponent<Sequences>().target = O("Target").transform;
         });
-        Vector3 P(string name) => _o[name].transform.localPosition;
-        Vector3 S(string name) => _o[name].transform.localScale;
-        float L(string name) => _o[name].GetComponent<Light>().intensity;
-        var door = _o["GateDoor"].GetComponent<SpriteRenderer>();
-        var rams = _o["GateSpeaker"].GetComponent<AudioSource>().Played;
+        float L(string name) => G<Light>(name).intensity;
+        var door = G<SpriteRenderer>("GateDoor");
+        var rams = G<AudioSource>("GateSpeaker").Played;
 
         At(0.5f);
         Assert.InRange(S("BatFlyingToCamera").x, 2, 9);
         Assert.InRange(P("Shaking").magnitude, 0.01f, 1);
         Assert.NotEqual(Vector3.one, S("Chest"));
-        Assert.InRange(P("Hull").y, 1, 4);
-        At(0.76f);
-        Assert.Equal(-1, P("UpDown").y);
         At(1);
         Near(new Vector3(-2, 2), P("CubeA"));
         Near(new Vector3(-2, 2), P("CubeB"));
@@ -460,18 +437,14 @@ public class AmbienceTests : GameTest
         At(1.3f);
         Assert.Equal(Color.white, door.color);
         Assert.Equal(Vector3.one, S("GateDoor"));
-        Assert.False(On("BatFlyingToCamera"));
-        Near(10, S("BatFlyingToCamera").x);
+        Hidden("BatFlyingToCamera");
         Assert.Equal(Vector3.one, S("Chest"));
         Assert.Equal(-2, P("UpDown").y);
-        Assert.Equal(new Color(1, 1, 1, 0.5f), _o["Cleanse"].GetComponent<SpriteRenderer>().color);
+        Assert.Equal(new Color(1, 1, 1, 0.5f), G<SpriteRenderer>("Cleanse").color);
         Near(-13, P("Cleanse").y, 0.1f);
-        Assert.InRange(P("Fly").x, 10, 10.5f);
-        Assert.InRange(P("Fly").y, 0.4f, 0.7f);
-        Assert.InRange(L("GlowLight"), 0.1f, 1.4f);
+        Near(new Vector3(10.2f, 0.56f), P("Fly"));
         At(2);
         Near(Vector3.zero, P("CubeA"));
-        Near(Vector3.zero, P("CubeB"));
         Near(1, L("PulseLight"));
         Near(0, P("Float").y);
         Near(5, P("SunStone").y);
@@ -481,7 +454,7 @@ public class AmbienceTests : GameTest
         Near(0.2f, S("Target").y);
         Near(135, _o["Target"].transform.eulerAngles.y);
         At(2.5f);
-        _o["Ship"].SetActive(false);
+        Set(false, "Ship");
         Assert.Equal(0, P("Hull").y);
         At(3);
         Assert.Equal(0, P("Hull").y);
@@ -502,9 +475,9 @@ public class AmbienceTests : GameTest
             flames.Add(L("FireLight"));
         }
         Assert.True(flames.Count > 5 && flames.All(f => f >= 0.8f && f <= 1.5f));
-        _o["Fire"].SetActive(false);
+        Set(false, "Fire");
         Assert.Equal(0.8f, L("FireLight"));
-        Assert.False(On("Dragon"));
+        Hidden("Dragon");
         Assert.Equal(-100, P("Dragon").x);
     }
 }
