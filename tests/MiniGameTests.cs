@@ -220,7 +220,7 @@ public class MiniGameTests : GameTest
             Assert.All(glasses, g => Assert.Equal(-12, g.localPosition.y, 3));
         }
         World.Step();
-        World.Seed(2);
+        World.Seed(4);
         Shuffle();
         Assert.NotEqual(new[] { -30f, 0, 30 }, glasses.Select(g => g.localPosition.x)); // seeded: the glasses moved
         game.GlassClicked(2);
@@ -231,6 +231,214 @@ public class MiniGameTests : GameTest
             game.GlassClicked(i);
         }
         Assert.True(blacks.All(b => !b.activeSelf) && clue.activeSelf);
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J31_FishingCatchesCountsAndAquariumTrashRemoves()
+    {
+        var kinds = new[] { "Carp", "Eel", "Perch", "Pike", "Trout" };
+        var prefabs = kinds.Select(n => World.MakePrefab(() =>
+        {
+            var f = Obj(n, null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            Add<Fish>(f, ("Name", n), ("_xMin", -3f), ("_xMax", 3f), ("_yMin", -2f), ("_yMax", 2f));
+            return f;
+        })).ToArray();
+        foreach (var n in kinds.Where(n => n != "Pike"))
+        {
+            PlayerPrefs.SetInt(n, 1); // caught in earlier play
+        }
+        Fishing rod = null;
+        Aquarium aquarium = null;
+        GameObject idle = null, shaking = null, caught = null, missed = null, glow = null, ach5 = null;
+        Scene(() =>
+        {
+            Cam();
+            var go = Obj("Rod");
+            rod = Add<Fishing>(go, ("_waitingTimePerFish", 0.2f), ("_fishingRodFishing", idle = Obj("Idle", go)), ("_fishingRodShaking", shaking = Off("Shaking", go)),
+                ("_fishingRodCatchAnim", caught = Off("Caught", go)), ("_fishingRodNotCatchAnim", missed = Off("Missed", go)),
+                ("_prizeSign", Off("Sign")), ("_aquariumGlow", glow = Off("Glow")));
+            aquarium = Add<Aquarium>(Obj("Aquarium"), ("FishPrefabs", prefabs), ("_achievment5Fish", ach5 = Off("A5")),
+                ("_achievment10Fish", Off("A10")), ("_achievment15Fish", Off("A15")));
+            Add<Trash>(Clickable("Trash", new Vector3(6, -3, -1), null, 2));
+        });
+        World.Seed(3); // the bite is a Pike
+        World.Step();
+        rod.Pull(); // too early: the rod is idle
+        Assert.True(missed.activeSelf && !idle.activeSelf);
+        Assert.Equal(4, aquarium.GetNumberOfFish());
+        missed.SetActive(false); // the miss animation ends with the rod back in the water
+        idle.SetActive(true);
+        World.StepSeconds(1.05f); // bites within 0.2 s per fish plus one; shakes for at least 1 s
+        Assert.True(shaking.activeSelf);
+        rod.Pull();
+        Assert.True(caught.activeSelf && !shaking.activeSelf);
+        Assert.Equal(5, aquarium.GetNumberOfFish());
+        Assert.True(ach5.activeSelf);
+        rod.FishPrize(1); // the catch animation's end
+        Assert.Equal("You Caught a <color=red>Pike</color>!", Upper);
+        World.StepSeconds(1.6f);
+        Assert.True(glow.activeSelf);
+        Assert.Null(GameObject.Find("Pike(Clone)"));
+
+        aquarium.Activate(); // entering the aquarium room
+        World.Step();
+        Assert.Equal(5, aquarium.transform.childCount);
+        World.PointAt(aquarium.transform.GetChild(2).position);
+        World.PressMouse();
+        World.Step();
+        World.PointAt(new Vector3(6, -3, 0));
+        World.Step();
+        World.ReleaseMouse();
+        World.Step();
+        Assert.Equal(4, aquarium.transform.childCount);
+        Assert.Equal(4, aquarium.GetNumberOfFish());
+        Assert.Empty(World.Exceptions);
+    }
+
+    [Fact]
+    public void J32_LuckReelsStopInTurnPrizeOnceDiceNeedLuck()
+    {
+        var prizeSound = new AudioClip();
+        LuckMachine machine = null;
+        LuckGame dice = null;
+        GameObject roll1 = null, roll2 = null, prize = null, luck = null, diceWon = null;
+        GameObject[][] reels = null;
+        GameObject[] mine = null, theirs = null;
+        Scene(() =>
+        {
+            Cam();
+            reels = new[] { Offs("A", 7), Offs("B", 7), Offs("C", 7) };
+            machine = Add<LuckMachine>(Obj("Machine"), ("_roll1", roll1 = Off("Roll1")), ("_roll2", roll2 = Off("Roll2")), ("_roll3", Off("Roll3")),
+                ("_results1", reels[0]), ("_results2", reels[1]), ("_results3", reels[2]), ("_isWonThePrizeState", Off("Won")),
+                ("toEnable", new[] { prize = Off("Prize") }), ("_resultsSounds", Clips(7)), ("sound", prizeSound));
+            var player = Obj("PlayerDie");
+            var enemy = Obj("EnemyDie");
+            mine = Offs("P", 7, player);
+            theirs = Offs("E", 7, enemy);
+            dice = Add<LuckGame>(Obj("Dice"), ("hasLuck", luck = Off("Luck")), ("playerDice", new[] { player }), ("enemyDice", new[] { enemy }),
+                ("toEnable", new[] { diceWon = Off("DiceWon") }));
+        });
+        int[] Reels() => reels.Select(Shown).ToArray();
+        World.Step();
+        machine.Roll(false);
+        World.StepSeconds(2.1f);
+        Assert.True(!roll1.activeSelf && roll2.activeSelf && !CanMove);
+        World.StepSeconds(2);
+        Assert.NotEqual(1, Reels().Distinct().Count());
+        Assert.True(!prize.activeSelf && CanMove);
+
+        for (var i = 0; i < 2; i++)
+        {
+            machine.Roll(true);
+            World.StepSeconds(4.6f);
+            Assert.Equal(new[] { 0, 0, 0 }, Reels());
+            Assert.True(prize.activeSelf && CanMove);
+        }
+        Assert.Single(Played, p => p.clip == prizeSound);
+
+        dice.RollTheDice();
+        World.StepSeconds(3.1f);
+        Assert.InRange(Shown(mine), 1, 5);
+        Assert.Equal(5, Shown(theirs));
+        Assert.False(diceWon.activeSelf);
+        luck.SetActive(true);
+        dice.RollTheDice();
+        World.StepSeconds(3.1f);
+        Assert.Equal(6, Shown(mine));
+        Assert.True(diceWon.activeSelf && CanMove);
+    }
+
+    [Fact]
+    public void J33_KnockingDoorAnswersOneTwoThreeWrongCountStartsOver()
+    {
+        var knock = new AudioClip();
+        var solved = new AudioClip();
+        GameObject door = null, helper = null, open = null;
+        Scene(() =>
+        {
+            Cam();
+            door = Clickable("Door", Vector3.zero);
+            helper = Obj("Helper", door, typeof(SpriteRenderer));
+            Add<KnockingDoor>(door, ("_knockSound", knock), ("_solvedSound", solved), ("_punchDoorHelper", helper), ("_isKnockingDoorActive", Obj("Active")),
+                ("_punchDoorHelperSpriteRenderer", helper.GetComponent<SpriteRenderer>()), ("_punchColor", Color.red), ("_toEnable", new[] { open = Off("Open") }));
+        });
+        int DoorKnocks() => Played.Count(p => p.clip == knock);
+        void Answer(int knocks)
+        {
+            for (var i = 0; i < knocks; i++)
+            {
+                World.Click(door);
+            }
+            World.StepSeconds(2);
+        }
+        World.Step();
+        Answer(1);
+        Assert.Equal(2, DoorKnocks()); // right: the door knocks the next count
+        Assert.Equal(Vector3.one, helper.transform.localScale);
+        Assert.Equal(Color.white, helper.GetComponent<SpriteRenderer>().color);
+        Answer(1);
+        Assert.Equal(3, DoorKnocks()); // wrong: back to one knock
+        Answer(1);
+        Answer(2);
+        Assert.False(open.activeSelf);
+        Answer(3);
+        Assert.True(open.activeSelf);
+        Assert.Equal(solved, Played.Last().clip);
+    }
+
+    [Fact]
+    public void J34_LibraryBooksAlikeSolveOnceBookmarkFairyUnlocksBook()
+    {
+        var dust = World.MakePrefab(() => Obj("Dust", null, typeof(SpriteRenderer)));
+        World.AddResource("KnowledgeFairy", World.MakePrefab(() =>
+        {
+            var f = Obj("KnowledgeFairy");
+            Add<KnowledgeFairy>(f, ("_dustPrefab", dust));
+            return f;
+        }));
+        GameObject[] books = null;
+        GameObject inBook = null, outBook = null, passage = null, mark = null, book = null;
+        Scene(() =>
+        {
+            Cam();
+            books = new[] { Obj("Book0"), Off("Book1") };
+            Add<Library>(Obj("Library"), ("targetBooks", books), ("inBooks", new[] { inBook = Off("In") }), ("outBooks", new[] { outBook = Obj("Out") }),
+                ("toEnable", new[] { passage = Off("Passage") }));
+            mark = Clickable("Bookmark", new Vector3(-3, 0, 0));
+            book = Clickable("Book", new Vector3(3, 0, 0));
+            book.SetActive(false);
+            Add<PickupBookmark>(mark.AddComponent<SpriteRenderer>().gameObject, ("_book", Add<LibraryBook>(book, ("Name", "Runes"))));
+        });
+        World.Step();
+        Assert.False(CameraManager.Instance.IsShowHourglass);
+        books[1].SetActive(true); // the player's click pulls the second book out too
+        World.StepSeconds(0.8f);
+        Assert.True(inBook.activeSelf && !outBook.activeSelf && !CanMove);
+        World.StepSeconds(0.8f);
+        Assert.True(passage.activeSelf && CanMove);
+        books[0].SetActive(false);
+        World.Step();
+        books[1].SetActive(false);
+        World.Step();
+        Assert.Single(GameAnalyticsSDK.GameAnalytics.Events, e => e == "design:Game:LibraryMiniGame:Finished");
+
+        World.Click(mark);
+        World.Click(mark); // locked: ignored
+        Assert.Equal("你唤醒了一个 <color=yellow>知识仙女</color>!", Upper);
+        Assert.False(mark.GetComponent<SpriteRenderer>().enabled || CanMove);
+        var fairies = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == "KnowledgeFairy(Clone)").ToArray();
+        Assert.Single(fairies);
+        World.StepSeconds(1.9f);
+        Assert.True(fairies[0].transform.position.y > 19);
+        Assert.NotNull(GameObject.Find("Dust(Clone)"));
+        World.StepSeconds(1.1f);
+        Assert.True(CanMove);
+        World.StepSeconds(2);
+        Assert.Contains("未上锁", Upper);
+        Assert.True(GameObject.Find("BookIcon") && !fairies[0] && book.activeSelf && !mark.activeSelf);
+        World.Click(book);
+        Assert.Equal("<color=red>Runes</color>", Upper);
         Assert.Empty(World.Exceptions);
     }
 }
