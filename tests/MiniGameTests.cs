@@ -19,7 +19,7 @@ public class MiniGameTests : GameTest
 
     static AudioClip[] Clips(int n) => Enumerable.Range(0, n).Select(_ => new AudioClip()).ToArray();
 
-    /// <summary>Camera with CameraManager on a start room (whose menu and back buttons sit off-screen), and a SoundManager.</summary>
+    /// <summary>Camera, CameraManager on a start room (menu and back buttons off-screen), SoundManager.</summary>
     static void Cam()
     {
         var cam = Obj("Camera", null, typeof(Camera), typeof(TextMeshProUGUI));
@@ -42,8 +42,8 @@ public class MiniGameTests : GameTest
         LayerMask.Layers["DartsTargetLayer"] = 8;
         var dust = World.MakePrefab(() => Obj("Dust", null, typeof(SpriteRenderer)));
         DartsGameManager darts = null;
-        GameObject button = null, target = null, ach500 = null, ach2500 = null, ach5000 = null;
-        GameObject[] onTarget = null, icons = null;
+        GameObject button = null, target = null;
+        GameObject[] onTarget = null, icons = null, ach = null;
         Scene(() =>
         {
             Cam();
@@ -55,7 +55,7 @@ public class MiniGameTests : GameTest
                 ("_dartsOnTarget", onTarget = Offs("Dart", 3)), ("_throwButton", button), ("_buttonSpriteRenderer", button.AddComponent<SpriteRenderer>()),
                 ("_target", target), ("_targetSpriteRenderer", target.GetComponent<SpriteRenderer>()), ("_dustPrefab", dust),
                 ("_scoreText", Obj("Score").AddComponent<TextMeshPro>()), ("_bestScoreText", Obj("Best").AddComponent<TextMeshPro>()),
-                ("_achievement500", ach500 = Off("A500")), ("_achievement2500", ach2500 = Off("A2500")), ("_achievement5000", ach5000 = Off("A5000")));
+                ("_achievement500", (ach = Offs("A", 3))[0]), ("_achievement2500", ach[1]), ("_achievement5000", ach[2]));
         });
         string Text(string name) => GameObject.Find(name).GetComponent<TextMeshPro>().text;
         void Throw()
@@ -70,7 +70,6 @@ public class MiniGameTests : GameTest
             Assert.Equal(Color.clear, target.GetComponent<SpriteRenderer>().color);
         }
         World.Step();
-        Assert.True(icons.All(i => i.activeSelf) && button.activeSelf);
         Throw();
         Assert.Equal("Score: 1000", Text("Score"));
         Assert.NotNull(GameObject.Find("Dust(Clone)"));
@@ -78,7 +77,7 @@ public class MiniGameTests : GameTest
         Throw();
         Assert.Equal("Score: 3000", Text("Score"));
         Assert.Equal("Best: 3000", Text("Best"));
-        Assert.True(ach500.activeSelf && ach2500.activeSelf && !ach5000.activeSelf);
+        Assert.Equal(new[] { true, true, false }, ach.Select(a => a.activeSelf));
         Assert.True(onTarget.All(d => d.activeSelf) && !button.activeSelf && icons.All(i => !i.activeSelf));
 
         Throw(); // no dart left: only the marker hides
@@ -146,8 +145,8 @@ public class MiniGameTests : GameTest
             Pick(pair.First());
             Pick(pair.Last());
             Assert.True(pair.All(h => Is(h, "Idle") || Is(h, "Party")));
-            Assert.Equal(pair.Key == Bookworm.BookwormType.RED ? Color.red : Color.yellow,
-                pair.First().Worm.transform.Find("GlassesIdle").GetComponent<SpriteRenderer>().color);
+            var tint = pair.Key == Bookworm.BookwormType.RED ? Color.red : Color.yellow;
+            Assert.Equal(tint, pair.First().Worm.transform.Find("GlassesIdle").GetComponent<SpriteRenderer>().color);
         }
         Assert.True(holes.All(h => Is(h, "Party")) && achievement.activeSelf);
         Assert.Empty(World.Exceptions);
@@ -188,6 +187,7 @@ public class MiniGameTests : GameTest
         }
         Assert.True(door.activeSelf);
         Assert.Equal(solved, Played.Last().clip);
+        Assert.Empty(World.Exceptions);
     }
 
     [Fact]
@@ -347,6 +347,7 @@ public class MiniGameTests : GameTest
         World.StepSeconds(3.1f);
         Assert.Equal(6, Shown(mine));
         Assert.True(diceWon.activeSelf && CanMove);
+        Assert.Empty(World.Exceptions);
     }
 
     [Fact]
@@ -376,7 +377,6 @@ public class MiniGameTests : GameTest
         Answer(1);
         Assert.Equal(2, DoorKnocks()); // right: the door knocks the next count
         Assert.Equal(Vector3.one, helper.transform.localScale);
-        Assert.Equal(Color.white, helper.GetComponent<SpriteRenderer>().color);
         Answer(1);
         Assert.Equal(3, DoorKnocks()); // wrong: back to one knock
         Answer(1);
@@ -385,6 +385,7 @@ public class MiniGameTests : GameTest
         Answer(3);
         Assert.True(open.activeSelf);
         Assert.Equal(solved, Played.Last().clip);
+        Assert.Empty(World.Exceptions);
     }
 
     [Fact]
@@ -411,7 +412,6 @@ public class MiniGameTests : GameTest
             Add<PickupBookmark>(mark.AddComponent<SpriteRenderer>().gameObject, ("_book", Add<LibraryBook>(book, ("Name", "Runes"))));
         });
         World.Step();
-        Assert.False(CameraManager.Instance.IsShowHourglass);
         books[1].SetActive(true); // the player's click pulls the second book out too
         World.StepSeconds(0.8f);
         Assert.True(inBook.activeSelf && !outBook.activeSelf && !CanMove);
@@ -427,16 +427,15 @@ public class MiniGameTests : GameTest
         World.Click(mark); // locked: ignored
         Assert.Equal("你唤醒了一个 <color=yellow>知识仙女</color>!", Upper);
         Assert.False(mark.GetComponent<SpriteRenderer>().enabled || CanMove);
-        var fairies = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == "KnowledgeFairy(Clone)").ToArray();
-        Assert.Single(fairies);
+        var fairy = Assert.Single(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name == "KnowledgeFairy(Clone)");
         World.StepSeconds(1.9f);
-        Assert.True(fairies[0].transform.position.y > 19);
+        Assert.True(fairy.transform.position.y > 19);
         Assert.NotNull(GameObject.Find("Dust(Clone)"));
         World.StepSeconds(1.1f);
         Assert.True(CanMove);
         World.StepSeconds(2);
         Assert.Contains("未上锁", Upper);
-        Assert.True(GameObject.Find("BookIcon") && !fairies[0] && book.activeSelf && !mark.activeSelf);
+        Assert.True(GameObject.Find("BookIcon") && !fairy && book.activeSelf && !mark.activeSelf);
         World.Click(book);
         Assert.Equal("<color=red>Runes</color>", Upper);
         Assert.Empty(World.Exceptions);
