@@ -27,7 +27,15 @@ namespace UnityEngine
 
         public bool LoadImage(byte[] data)
         {
-            var image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            ImageResult image;
+            try
+            {
+                image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
             width = image.Width;
             height = image.Height;
             _rgba = image.Data;
