@@ -113,7 +113,7 @@ public class WebTests : GameTest
     }
 
     [Fact]
-    public void ServerDownKeepsCounterAndLoadsNoPainting()
+    public void J42_J43_ServerDownKeepsCounterAndLoadsNoPainting()
     {
         _server.Counter = 5;
         PickaxeScene();
