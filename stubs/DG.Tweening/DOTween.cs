@@ -21,7 +21,7 @@ namespace DG.Tweening
 
     public enum LogBehaviour
     {
-        Default, Verbose, ErrorsOnly,
+        ErrorsOnly,
     }
 
     public delegate T DOGetter<out T>();
@@ -35,7 +35,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1;
         internal LoopType loopType;
-        internal bool isRelative, isFrom, started, complete, killed, nested;
+        internal bool isRelative, isFrom, started, complete, killed;
         internal float elapsed;
         internal Action onComplete;
 
@@ -210,7 +210,6 @@ namespace DG.Tweening
         void Add(float at, Tween tween)
         {
             DOTween.Active.Remove(tween);
-            tween.nested = true;
             _tweens.Add((at, tween));
             duration = Math.Max(duration, at + tween.FullDuration);
         }
@@ -312,9 +311,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
             Add(new ValueTweener<Color>(() => getter(), v => setter(v), endValue, duration, Color.LerpUnclamped,
                 (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a)), null);
-
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Add(new ValueTweener<float>(() => getter(), v => setter(v), endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => a + b), null);
 
         public static int Kill(object targetOrId, bool complete = false)
         {

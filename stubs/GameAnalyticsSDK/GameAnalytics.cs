@@ -6,7 +6,7 @@ namespace GameAnalyticsSDK
 {
     public enum GAErrorSeverity
     {
-        Undefined, Debug, Info, Warning, Error, Critical,
+        Warning,
     }
 
     public static class GameAnalytics

@@ -17,8 +17,6 @@ namespace UnityEngine.Events
 
         public void AddListener(Action call) => _calls.Add(call);
 
-        public void RemoveListener(Action call) => _calls.Remove(call);
-
         public void Invoke()
         {
             foreach (var call in _calls.ToArray())

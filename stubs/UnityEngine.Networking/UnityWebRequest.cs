@@ -22,7 +22,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, new DownloadHandler());
 
@@ -44,7 +43,6 @@ namespace UnityEngine.Networking
                 try
                 {
                     using var response = await _client.GetAsync(Resolve(_url));
-                    responseCode = (long)response.StatusCode;
                     isHttpError = !response.IsSuccessStatusCode;
                     downloadHandler.data = await response.Content.ReadAsByteArrayAsync();
                 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode;
         public Camera worldCamera;
-        public float planeDistance = 100f;
     }
 }
 

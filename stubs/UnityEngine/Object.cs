@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
 
-        public int GetInstanceID() => _id;
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o._destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -56,7 +54,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)World.Clone(original, parent, position, rotation);
 
-        public static T FindObjectOfType<T>() where T : Object => World.AllComponents().OfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -68,9 +65,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
         public int layer;
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -100,16 +94,12 @@ namespace UnityEngine
             World.Refresh(this);
         }
 
-        public bool CompareTag(string value) => tag == value;
-
         public Component AddComponent(Type type) => World.AddComponent(this, type);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
         public T GetComponent<T>() => _components.OfType<T>().FirstOrDefault(c => !(c as Object)._destroyed);
         public T[] GetComponents<T>() => _components.OfType<T>().Where(c => !(c as Object)._destroyed).ToArray();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -154,15 +144,12 @@ namespace UnityEngine
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject.transform;
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
 
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string value) => _gameObject.CompareTag(value);
     }
 
     public class Behaviour : Component
@@ -199,11 +186,5 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => World.StopCoroutine(this, routine);
 
         public void StopAllCoroutines() => World.StopCoroutine(this, null);
-
-        public static void print(object message) => Debug.Log(message);
-    }
-
-    public class ScriptableObject : Object
-    {
     }
 }

@@ -38,12 +38,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => Seconds = seconds;
     }
 
-    public abstract class CustomYieldInstruction : System.Collections.IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -59,20 +56,17 @@ namespace UnityEngine
     {
         volatile bool _isDone;
         public bool isDone { get => _isDone; internal set => _isDone = value; }
-        public bool allowSceneActivation { get; set; } = true;
-        public float progress => isDone ? 1f : 0.9f;
     }
 
     public static class Time
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public enum KeyCode
     {
-        None, Escape, Q, Space, Return, Backspace,
+        None, Escape, Q,
     }
 
     public static class Input
@@ -97,7 +91,6 @@ namespace UnityEngine
         public static int QuitCount { get; private set; }
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "adventure-data");
         public static bool isPlaying => true;
-        public static bool isMobilePlatform { get; set; } = true;
 
         public static void OpenURL(string url)
         {
@@ -187,7 +180,6 @@ namespace UnityEngine
         public static readonly List<string> Lines = new List<string>();
 
         public static void Log(object message) => Write("[Log] " + message);
-        public static void LogWarning(object message) => Write("[Warning] " + message);
         public static void LogError(object message) => Write("[Error] " + message);
 
         static void Write(string line)
@@ -199,7 +191,7 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto, ForceSoftware,
+        Auto,
     }
 
     public static class Cursor
@@ -237,24 +229,12 @@ namespace UnityEngine
     public sealed class SpaceAttribute : Attribute
     {
         public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TextAreaAttribute : Attribute
-    {
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -282,11 +262,6 @@ namespace UnityEngine.SceneManagement
         public GameObject[] GetRootGameObjects() => World.Roots();
     }
 
-    public enum LoadSceneMode
-    {
-        Single,
-    }
-
     public static class SceneManager
     {
         public static event Action<Scene, Scene> activeSceneChanged;
@@ -294,8 +269,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => World.ActiveScene;
 
         public static void LoadScene(string sceneName) => World.RequestScene(sceneName);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => World.RequestScene(sceneName);
 
         internal static void RaiseActiveSceneChanged(Scene oldScene, Scene newScene) => activeSceneChanged?.Invoke(oldScene, newScene);
 

@@ -41,11 +41,5 @@ namespace UnityEngine
             _rgba = image.Data;
             return true;
         }
-
-        public Color GetPixel(int x, int y)
-        {
-            var i = (y * width + x) * 4;
-            return new Color(_rgba[i] / 255f, _rgba[i + 1] / 255f, _rgba[i + 2] / 255f, _rgba[i + 3] / 255f);
-        }
     }
 }

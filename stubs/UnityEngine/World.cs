@@ -24,7 +24,6 @@ namespace UnityEngine
         static readonly List<(Object obj, float time)> _pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
         static string _pendingScene;
-        static AsyncOperation _pendingLoad;
         static bool _holding;
 
         /// <summary>Every exception a message threw; the engine logs them and goes on.</summary>
@@ -110,7 +109,6 @@ namespace UnityEngine
             _resources.Clear();
             _builders.Clear();
             _pendingScene = null;
-            _pendingLoad = null;
             Exceptions.Clear();
             KeysDown.Clear();
             MouseHeld = MouseDownThisFrame = MouseUpThisFrame = false;
@@ -154,8 +152,6 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<Assembly, List<(FieldInfo, object)>> _initialStatics = new Dictionary<Assembly, List<(FieldInfo, object)>>();
-
-        public static void MovePointer(Vector2 screen) => MousePosition = screen;
 
         /// <summary>Moves the pointer onto a world point through the main camera.</summary>
         public static void PointAt(Vector3 world) => MousePosition = Camera.main != null ? Camera.main.WorldToScreenPoint(world) : world;
@@ -305,27 +301,18 @@ namespace UnityEngine
 
         internal static void RemoveRoot(GameObject go) => _roots.Remove(go);
 
-        internal static int RootIndex(GameObject go) => _roots.IndexOf(go);
-
         internal static GameObject[] Roots() => _roots.Where(r => !r._dontDestroy && !r._destroyed).ToArray();
 
-        internal static AsyncOperation RequestScene(string name)
-        {
-            _pendingScene = name;
-            _pendingLoad = new AsyncOperation();
-            return _pendingLoad;
-        }
+        internal static void RequestScene(string name) => _pendingScene = name;
 
         static void LoadPendingScene()
         {
-            if (_pendingScene == null || _pendingLoad == null || !_pendingLoad.allowSceneActivation)
+            if (_pendingScene == null)
             {
                 return;
             }
             var name = _pendingScene;
-            var load = _pendingLoad;
             _pendingScene = null;
-            _pendingLoad = null;
             if (!_builders.TryGetValue(name, out var build))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
@@ -351,7 +338,6 @@ namespace UnityEngine
             {
                 Refresh(root);
             }
-            load.isDone = true;
             SceneManager.RaiseActiveSceneChanged(oldScene, ActiveScene);
         }
 
@@ -688,7 +674,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { layer = source.layer, tag = source.tag };
+            var copy = new GameObject(source.name) { layer = source.layer };
             copy._activeSelf = source._activeSelf;
             map[source] = copy;
             map[source.transform] = copy.transform;
