@@ -193,20 +193,23 @@ public class MenuTests : GameTest
         Assert.Contains("design:Menu:Share", GameAnalyticsSDK.GameAnalytics.Events);
     }
 
-    static GameObject AchievementScene(Achievements.AchievementType type)
+    /// <summary>The Menu (Startup and the list button) loaded, then Game, where the unlock is enabled.</summary>
+    static void AchievementScene(Achievements.AchievementType type)
     {
-        GameObject unlock = null;
         Scene(() =>
         {
             Camera();
             Obj("Startup").AddComponent<Startup>();
             Add<OpenAchievements>(Clickable("Achievements", Vector3.zero));
+        }, "Menu");
+        GameObject unlock = null;
+        Scene(() =>
+        {
             unlock = Obj("Unlock");
             unlock.SetActive(false);
             Add<UnlockAchievementWhenEnabled>(unlock, ("m_achievementType", type));
-        }, "Menu");
+        });
         unlock.SetActive(true);
-        return unlock;
     }
 
     [Fact]
@@ -215,6 +218,7 @@ public class MenuTests : GameTest
         AchievementScene(Achievements.AchievementType.TrueLove);
         Assert.Equal(("ACHIEVEMENT_ID_TRUE_LOVE", 100.0), Assert.Single(GooglePlayGames.PlayGamesPlatform.Instance.Reported));
         Assert.Contains("design:Social:UnlockAchievement:TrueLove", GameAnalyticsSDK.GameAnalytics.Events);
+        World.LoadScene("Menu");
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);

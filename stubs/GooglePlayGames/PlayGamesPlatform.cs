@@ -1,6 +1,6 @@
 // Stand-in for the Google Play Games plug-in: Activate makes it the Social platform; sign-in
-// answers success; ReportProgress records the achievement; ShowAchievementsUI prints those
-// recorded. Nothing reaches a server.
+// answers success; ReportProgress records the achievement on the service's side, which keeps
+// it over new instances; ShowAchievementsUI prints those recorded. Nothing reaches a server.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,8 +25,9 @@ namespace GooglePlayGames
     {
         public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
 
-        /// <summary>Achievement ids reported, with their progress, in order.</summary>
-        public readonly List<(string id, double progress)> Reported = new List<(string, double)>();
+        /// <summary>Achievement ids reported, with their progress, in order, as the service keeps them.</summary>
+        public List<(string id, double progress)> Reported => _service;
+        static readonly List<(string id, double progress)> _service = new List<(string, double)>();
         public bool Authenticated { get; private set; }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration) => Instance = new PlayGamesPlatform();

@@ -84,11 +84,12 @@ namespace UnityEngine
 
         public static void Seed(int seed) => Random.Seed(seed);
 
-        /// <summary>Starts afresh with no saved data: Restart, then PlayerPrefs cleared.</summary>
+        /// <summary>Starts afresh with no saved data: Restart, then PlayerPrefs and reported achievements cleared.</summary>
         public static void Reset(Assembly game = null)
         {
             Restart(game);
             PlayerPrefs.DeleteAll();
+            GooglePlayGames.PlayGamesPlatform.Instance.Reported.Clear();
         }
 
         /// <summary>
