@@ -122,11 +122,12 @@ public class BackButton : Singleton<BackButton>
 
     /// <summary>
     /// Pushes whichever room is active at call time. It must therefore run before the camera
-    /// switches to the pop-up.
+    /// switches to the pop-up. A pop-up restored at start is already the active room and pushes
+    /// nothing: its way back comes from the saved stack.
     /// </summary>
-    public void RegisterReturnRoom()
+    public void RegisterReturnRoom(Room popup)
     {
-        if (!currentlyReturningFromPopup)
+        if (!currentlyReturningFromPopup && CameraManager.Instance.ActiveRoom != popup)
         {
             returnToRoomsStack.Add(CameraManager.Instance.ActiveRoom);
         }

@@ -57,7 +57,7 @@ public class Room : MonoBehaviour
 
         if (IsPopup)
         {
-            Singleton<BackButton>.Instance.RegisterReturnRoom();
+            Singleton<BackButton>.Instance.RegisterReturnRoom(this);
         }
 
         if (HideItems)

@@ -158,7 +158,13 @@ public class GameCoreTests : GameTest
     public void J14_PopupPushesRoomAndBackOrEscapeReturns()
     {
         World.RegisterScene("Menu", () => Obj("MenuRoot"));
-        Build();
+        Action inner = () =>
+        {
+            var room = MakeRoom("Inner", popup.transform.parent.gameObject, 20, 20);
+            R(room).IsPopup = true;
+            Door("ToInner", popup, 1, ("targetRoom", R(room)), ("instant", true));
+        };
+        Build(inner);
         World.Step();
         World.Click(Find("ToPopup"));
         Assert.Same(R(popup), CameraManager.Instance.ActiveRoom);
@@ -177,6 +183,20 @@ public class GameCoreTests : GameTest
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Contains("design:Game:BackToMenu", GameAnalyticsSDK.GameAnalytics.Events);
         Assert.Equal("", UserData.GetString("SaveSate-BackButton-ReturnToRoomsStack", "none"));
+        World.LoadScene("Game");
+        World.Step();
+        World.Click(Find("ToPopup"));
+        World.Click(Find("ToInner"));
+        Assert.Equal("Hall;Popup;", UserData.GetString("SaveSate-BackButton-ReturnToRoomsStack"));
+        World.Restart(GameAssembly);
+        Build(inner);
+        World.Step();
+        Assert.Same(Find("Inner").GetComponent<Room>(), CameraManager.Instance.ActiveRoom);
+        World.Click(Find("Back"));
+        Assert.Same(R(popup), CameraManager.Instance.ActiveRoom);
+        World.Click(Find("Back"));
+        Assert.Same(R(hall), CameraManager.Instance.ActiveRoom);
+        Assert.Equal("", UserData.GetString("SaveSate-BackButton-ReturnToRoomsStack"));
         Assert.Empty(World.Exceptions);
     }
 
