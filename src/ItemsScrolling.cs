@@ -96,8 +96,8 @@ public class ItemsScrolling : Singleton<ItemsScrolling>
 
     public bool IsItemClickable(Item item)
     {
-        // Compares exact floats; this works because OrderChildren puts items at exact whole-row
-        // multiples of SlotsDeltaY.
-        return _currentRow == -item.transform.localPosition.y / SlotsDeltaY;
+        // OrderChildren puts items at whole-row multiples of SlotsDeltaY, but the float division
+        // can land just off the row number, so it is rounded to the nearest row first.
+        return _currentRow == Mathf.Round(-item.transform.localPosition.y / SlotsDeltaY);
     }
 }

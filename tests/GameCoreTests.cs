@@ -283,22 +283,22 @@ public class GameCoreTests : GameTest
     {
         Build(() =>
         {
-            for (var i = 0; i < 4; i++) MakeItem("Gem" + i + "Item", true);
+            for (var i = 0; i < 12; i++) MakeItem("Gem" + i + "Item", true);
+            Add<ItemsScrolling>(container.transform.parent.gameObject, ("SlotsDeltaY", 0.9f));
         });
         World.Step(2);
-        Assert.False(up.activeSelf || down.activeSelf);
-        var gem = Find("Gem0Item");
+        var gem = Find("Gem8Item");
         var scroll = container.transform.parent;
         World.Click(Find("Chest"));
         World.StepSeconds(0.6f);
-        Assert.Equal(1.5f, scroll.localPosition.y, 3);
+        Assert.Equal(2.7f, scroll.localPosition.y, 3);
         Assert.True(up.activeSelf && !down.activeSelf);
         Assert.True(dagger.GetComponent<BoxCollider2D>().enabled);
         Assert.False(gem.GetComponent<BoxCollider2D>().enabled);
         World.Click(up);
         World.StepSeconds(0.3f);
-        Assert.Equal(0f, scroll.localPosition.y, 3);
-        Assert.True(down.activeSelf && !up.activeSelf);
+        Assert.Equal(1.8f, scroll.localPosition.y, 3);
+        Assert.True(down.activeSelf && up.activeSelf);
         Assert.False(dagger.GetComponent<BoxCollider2D>().enabled);
         World.Click(gem);
         Assert.Same(gem.GetComponent<Item>(), Items.Instance.Selected);
