@@ -31,6 +31,7 @@ public class MemoryGame : Singleton<MemoryGame>
         // Stops a pending reveal so a reset cannot leave IsBusy stuck or apply a stale match.
         StopAllCoroutines();
         IsBusy = false;
+        _firstWormSelected = null;
 
         _worms.Clear();
 

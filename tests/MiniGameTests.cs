@@ -139,6 +139,12 @@ public class MiniGameTests : GameTest
         Assert.True(Is(a, "InAnim") && Is(b, "InAnim"));
         World.StepSeconds(1);
         Assert.True(a.Worm.IsInsideHole() && b.Worm.IsInsideHole());
+        Pick(a);
+        MemoryGame.Instance.ResetGame(); // leaving the room and coming back forgets the pick
+        var c = holes.First(h => h.Worm.Type != a.Worm.Type);
+        Pick(c);
+        Assert.True(!c.Worm.IsInsideHole() && !Is(c, "InAnim"));
+        MemoryGame.Instance.ResetGame();
 
         foreach (var pair in holes.GroupBy(h => h.Worm.Type))
         {
