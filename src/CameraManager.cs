@@ -155,7 +155,7 @@ public class CameraManager : Singleton<CameraManager>
         // A new shake replaces a running one rather than stacking offsets on top of it.
         if (_cameraShakeTween != null && _cameraShakeTween.IsComplete() == false)
         {
-            _cameraShakeTween.Kill();
+            _cameraShakeTween.Kill(true);
         }
 
         _cameraShakeTween = transform.DOShakePosition(duration).OnComplete(() =>

@@ -374,7 +374,9 @@ public class GameFlowTests : GameTest
         World.StepSeconds(2f);
         Assert.Equal("", text.text);
         var home = cam.transform.position;
-        cam.ShakeCamera(0.5f);
+        cam.ShakeCamera(1);
+        World.StepSeconds(0.3f);
+        cam.ShakeCamera(0.5f); // replaces the running shake
         World.StepSeconds(0.2f);
         Assert.NotEqual(home, cam.transform.position);
         World.StepSeconds(0.4f);
