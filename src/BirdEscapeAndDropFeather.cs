@@ -31,8 +31,8 @@ public class BirdEscapeAndDropFeather : MonoBehaviour
             }
         }
 
-        // Set before enabling, so anything reacting to being enabled sees this object as the
-        // source.
+        // Set only while enabling, so anything reacting to being enabled sees this object as the
+        // source, and cleared straight after, as OnClick does.
         Item.JustObtainedFrom = gameObject;
 
         foreach (GameObject enable in toEnable)
@@ -42,5 +42,6 @@ public class BirdEscapeAndDropFeather : MonoBehaviour
                 enable.SetActive(true);
             }
         }
+        Item.JustObtainedFrom = null;
     }
 }

@@ -345,6 +345,7 @@ public class AmbienceTests : GameTest
         G<MakeTotemAngry>("Totem").Execute();
         G<BirdInGardenManager>("Garden").Execute();
         G<BirdEscapeAndDropFeather>("Escape").Execute();
+        Assert.Null(Item.JustObtainedFrom); // a later mix appears in place
         G<WizardEntranceCutscene>("Entrance").Execute();
         G<MouseWarningsGenerator>("Warnings").Execute(true);
         G<GenieController>("Genie").ShowGenieMessage();
