@@ -196,9 +196,9 @@ public class EndScore : MonoBehaviour
             {
                 _sequence.AppendInterval(_chestWaitTime).AppendCallback(() =>
                 {
-                    // Chest index from the found count at playback time, e.g. 20 found gives chest
-                    // 1; the bounds check skips chests beyond the array.
-                    int index = _coinsFound / 10 - 1;
+                    // Chest index from the unspent count at playback time, e.g. 20 found and 10
+                    // used gives chest 0; the bounds check skips chests beyond the array.
+                    int index = (_coinsFound - _usedCoins) / 10 - 1;
                     if (index < _chests.Length)
                     {
                         _chests[index].SetActive(true);

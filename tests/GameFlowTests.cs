@@ -346,6 +346,12 @@ public class GameFlowTests : GameTest
         Assert.Equal("Score: 57/60", made["Score"].GetComponent<TextMesh>().text);
         Assert.True(made["Item0"].activeSelf && made["AllFound"].activeSelf && made["Pickaxe"].activeSelf);
         Assert.Equal(12, UserData.GetInt("EndScoreCoinsFound", 0));
+        UserData.SetInt("EndScoreCoinsFound", 10); // ten found, all ten spent
+        UserData.SetInt("EndScoreUsedCoins", 10);
+        UserData.SetInt("EndScoreOpenChests", 0);
+        World.Restart(GameAssembly);
+        Visit(20, 10); // ten unspent: the first chest shows, then opens
+        Assert.True(made["Item0"].activeSelf && !made["Chest0"].activeSelf && !made["Chest1"].activeSelf);
         Assert.Empty(World.Exceptions);
     }
 
