@@ -49,6 +49,8 @@ public class OnTime : MonoBehaviour
     [SerializeField]
     private UnityEvent call;
 
+    private bool _isHourglassShown;
+
     private void OnEnable()
     {
         StartCoroutine(WaitForTime());
@@ -57,6 +59,12 @@ public class OnTime : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        // A cancelled wait releases the movement its hourglass blocked.
+        if (_isHourglassShown)
+        {
+            _isHourglassShown = false;
+            Singleton<CameraManager>.Instance.EnableMovement();
+        }
     }
 
     private IEnumerator WaitForTime()
@@ -65,10 +73,12 @@ public class OnTime : MonoBehaviour
         if (_showHourglass)
         {
             Singleton<CameraManager>.Instance.DisableMovement(true);
+            _isHourglassShown = true;
         }
 
         // Random mode waits anywhere from 0 to secondsToWait seconds.
         yield return new WaitForSeconds(_isRandomTime ? Random.Range(0f, secondsToWait) : secondsToWait);    
+        _isHourglassShown = false;
         Invoke();
     }
 

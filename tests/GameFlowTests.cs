@@ -121,7 +121,7 @@ public class GameFlowTests : GameTest
         {
             Core();
             Add<OnTime>(Obj("Timer"), ("secondsToWait", 1f), ("_showHourglass", true), ("toEnable", new[] { Off("Shown") }));
-            Add<OnTime>(made["Cancelled"] = Obj("Cancelled"), ("secondsToWait", 1f), ("toEnable", new[] { Off("Missed") }));
+            Add<OnTime>(made["Cancelled"] = Obj("Cancelled"), ("secondsToWait", 1f), ("_showHourglass", true), ("toEnable", new[] { Off("Missed") }));
             Add<DeactivateAfterTime>(made["Flash"] = Obj("Flash"), ("_seconds", 0.5f));
             var anim = Obj("Anim", null, typeof(SpriteRenderer));
             Add<FramesAnimator>(anim, ("framesAnimation", frames));
@@ -148,6 +148,10 @@ public class GameFlowTests : GameTest
         Assert.False(made["Missed"].activeSelf);
         Assert.True(cam.IsMovementEnabled);
         Assert.False(made["Hourglass"].GetComponent<SpriteRenderer>().enabled);
+        made["Cancelled"].SetActive(true);
+        Assert.False(cam.IsMovementEnabled);
+        made["Cancelled"].SetActive(false); // the cancelled wait releases movement
+        Assert.True(cam.IsMovementEnabled);
         Assert.Empty(World.Exceptions);
     }
 
