@@ -15,9 +15,9 @@ public class PickupBookmark : MonoBehaviour
 
     private void OnMouseDown()
     {
-        // Ignores clicks while movement is disabled, which also blocks a second click from
-        // starting the routine twice.
-        if (!Singleton<CameraManager>.Instance.IsMovementEnabled)
+        // Ignores clicks while movement is disabled or once the sprite is hidden, which blocks a
+        // second click from starting the routine twice.
+        if (!Singleton<CameraManager>.Instance.IsMovementEnabled || !GetComponent<SpriteRenderer>().enabled)
         {
             return;
         }

@@ -439,9 +439,10 @@ public class MiniGameTests : GameTest
         Assert.NotNull(GameObject.Find("Dust(Clone)"));
         World.StepSeconds(1.1f);
         Assert.True(CanMove);
+        World.Click(mark); // hidden: ignored
         World.StepSeconds(2);
         Assert.Contains("未上锁", Upper);
-        Assert.True(GameObject.Find("BookIcon") && !fairy && book.activeSelf && !mark.activeSelf);
+        Assert.True(GameObject.Find("BookIcon") && !fairy && book.activeSelf && !mark.activeSelf && CanMove);
         World.Click(book);
         Assert.Equal("<color=red>Runes</color>", Upper);
         Assert.Empty(World.Exceptions);
