@@ -111,14 +111,25 @@ public class SimonSnakeGame : MonoBehaviour
 
         RandomizeSong();
         yield return new WaitForSeconds(2);
+        // The snakes calm down, then each one is angry only while its own note plays.
+        foreach (var i in IdleSnake)
+        {
+            i.SetActive(true);
+        }
+
+        foreach (var i in AngrySnake)
+        {
+            i.SetActive(false);
+        }
+
         foreach (var i in correctSong)
         {
-            // The snakes for earlier notes are not set back to idle, so they stay angry as the
-            // song plays.
             IdleSnake[int.Parse(i.ToString())].SetActive(false);
             AngrySnake[int.Parse(i.ToString())].SetActive(true);
             SoundManager.Play(NotesSounds[int.Parse(i.ToString())], _soundsVolume);
             yield return new WaitForSeconds(1.25f);
+            IdleSnake[int.Parse(i.ToString())].SetActive(true);
+            AngrySnake[int.Parse(i.ToString())].SetActive(false);
         }
 
         Singleton<CameraManager>.Instance.EnableMovement();

@@ -165,20 +165,22 @@ public class MiniGameTests : GameTest
         var solved = new AudioClip();
         SimonSnakeGame simon = null;
         GameObject door = null;
+        GameObject[] idle = null, angry = null;
         Scene(() =>
         {
             Cam();
-            var idle = Offs("Idle", 4);
+            idle = Offs("Idle", 4);
             Array.ForEach(idle, s => s.SetActive(true));
-            simon = Add<SimonSnakeGame>(Obj("Snakes"), ("songLength", 4), ("IdleSnake", idle), ("AngrySnake", Offs("Angry", 4)),
+            simon = Add<SimonSnakeGame>(Obj("Snakes"), ("songLength", 4), ("IdleSnake", idle), ("AngrySnake", angry = Offs("Angry", 4)),
                 ("NotesSounds", notes), ("SolvedSound", solved), ("WrongSound", new AudioClip()), ("toEnable", new[] { door = Off("Door") }));
         });
         string Listen()
         {
-            World.StepSeconds(1);
+            World.StepSeconds(2.1f);
             Assert.False(CanMove);
-            World.StepSeconds(6.1f);
-            Assert.True(CanMove);
+            Assert.Single(angry, s => s.activeSelf); // the first note's snake
+            World.StepSeconds(5);
+            Assert.True(CanMove && idle.All(s => s.activeSelf) && angry.All(s => !s.activeSelf));
             return string.Concat(Played.Skip(Played.Count - 4).Select(p => Array.IndexOf(notes, p.clip)));
         }
         World.Step();
