@@ -23,6 +23,7 @@ public class ToggleObjectsOnColorChange : MonoBehaviour
 
     private SpriteRenderer _spriteRenderer;
     private Color _originalColor;
+    private bool _isCameraBlocked;
 
     private Sequence _sequence;
 
@@ -62,10 +63,11 @@ public class ToggleObjectsOnColorChange : MonoBehaviour
                 if (blockCamera)
                 {
                     Singleton<CameraManager>.Instance.DisableMovement(true);
+                    _isCameraBlocked = true;
                 }
 
-                // Toggles and camera release happen only when the tween completes. Disabling
-                // earlier kills it without them.
+                // Toggles happen only when the tween completes. Disabling earlier kills it without
+                // them and releases the camera.
                 _spriteRenderer.DOColor(_toColor, _timeToChange).SetEase(_ease).OnComplete(() =>
                 {
                     if (_soundAtEnd != null)
@@ -75,6 +77,7 @@ public class ToggleObjectsOnColorChange : MonoBehaviour
 
                     if (blockCamera)
                     {
+                        _isCameraBlocked = false;
                         Singleton<CameraManager>.Instance.EnableMovement();
                     }
 
@@ -104,6 +107,11 @@ public class ToggleObjectsOnColorChange : MonoBehaviour
         StopAllCoroutines();
         _spriteRenderer.DOKill();
         _spriteRenderer.color = _originalColor;
+        if (_isCameraBlocked)
+        {
+            _isCameraBlocked = false;
+            Singleton<CameraManager>.Instance.EnableMovement();
+        }
     }
 
     private IEnumerator LoopColorChangeRoutine()

@@ -23,6 +23,7 @@ public class TweenTo : MonoBehaviour
 
     private Vector3 _startPosition;
     private bool _firstTime = true;
+    private bool _isHourglassShown;
 
     private void OnEnable()
     {
@@ -41,6 +42,7 @@ public class TweenTo : MonoBehaviour
         if(_showHourglass)
         {
             Singleton<CameraManager>.Instance.DisableMovement(true);
+            _isHourglassShown = true;
         }
 
         Tweener tween;
@@ -58,6 +60,7 @@ public class TweenTo : MonoBehaviour
         {
             if (_showHourglass)
             {
+                _isHourglassShown = false;
                 Singleton<CameraManager>.Instance.EnableMovement();
             }
 
@@ -95,5 +98,11 @@ public class TweenTo : MonoBehaviour
     private void OnDisable()
     {
         this.transform.DOKill();
+        // A move cut short releases the movement its hourglass locked; the next enable replays it.
+        if (_isHourglassShown)
+        {
+            _isHourglassShown = false;
+            Singleton<CameraManager>.Instance.EnableMovement();
+        }
     }
 }

@@ -198,6 +198,14 @@ public class GameFlowTests : GameTest
         Assert.Equal(new Vector3(1, 0, 0), made["Mover"].transform.localPosition);
         World.StepSeconds(1.1f);
         Assert.Equal(new Vector3(1, 2, 0), made["Mover"].transform.localPosition);
+        foreach (var cut in new[] { made["Mover"], tint.gameObject })
+        {
+            cut.SetActive(false);
+            cut.SetActive(true);
+            Assert.False(cam.IsMovementEnabled);
+            cut.SetActive(false); // cut short: movement is released
+            Assert.True(cam.IsMovementEnabled);
+        }
         Assert.Empty(World.Exceptions);
     }
 
