@@ -130,6 +130,7 @@ public static class UserData {
 
 	public static void Reset()
 	{
+		Init();
 		// Outside play mode the list is reloaded from storage first, so every stored key is
 		// deleted.
 		if (!Application.isPlaying)

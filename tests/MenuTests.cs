@@ -293,7 +293,8 @@ public class MenuTests : GameTest
         Assert.Equal(0.5f, UserData.GetFloat("Volume"));
         Assert.Equal("NameStr;Ann~CoinsInt;7~VolumeFlt;0.5~", UserData.GetRawData());
         Assert.Empty(Debug.Lines);
-        UserData.Reset();
+        World.Restart(GameAssembly);
+        UserData.Reset(); // first access of this run
         Assert.False(UserData.HasKey("Coins"));
         Assert.Equal(-1, UserData.GetInt("Coins", -1));
         Assert.Equal("", UserData.GetString("Name"));
