@@ -30,9 +30,10 @@ public class Coral : MonoBehaviour
     public void EmitBubbles()
     {
         // The +1 is needed because the integer overload excludes the upper bound.
-        for (int i = 0; i < Random.Range(_minAmount, _maxAmount + 1); i++)
+        var amount = Random.Range(_minAmount, _maxAmount + 1);
+        for (int i = 0; i < amount; i++)
         {
-            // The Vector2 converts with z 0. Line 270 then forces world z to 1.
+            // The Vector2 converts with z 0. The line after the Instantiate then forces world z to 1.
             Vector3 random = new Vector2(Random.Range(-_maxDeviation, _maxDeviation), _originOfEmit);
             var bubble = Instantiate(_bubblePrefab, transform.position + random, Quaternion.identity, transform);
             bubble.transform.position = new Vector3(bubble.transform.position.x, bubble.transform.position.y, 1f);

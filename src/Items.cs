@@ -204,6 +204,8 @@ public class Items : Singleton<Items>
         Item.DisableEffects = true;
         gameObject.SetActive(false);
         Item.DisableEffects = false;
+        // Deactivation stops a running cooldown before it clears its flag.
+        isOnCooldown = false;
         map.SetActive(false);
         selectedItemText.gameObject.SetActive(false);
     }

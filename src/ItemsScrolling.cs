@@ -56,13 +56,13 @@ public class ItemsScrolling : Singleton<ItemsScrolling>
         _upArrow.SetActive(_currentRow >= 1);
         _downArrow.SetActive(_currentRow < NeededRows - 1);
 
-        // When a new row appears the view jumps to the last row; _prevNeededRows never goes down,
-        // so later growth may be missed.
+        // When a new row appears the view jumps to the last row; _prevNeededRows follows the row
+        // count both ways, so growth after a removal is seen too.
         if (NeededRows > _prevNeededRows)
         {
             ScrollToRow(System.Math.Max(NeededRows - 1, 0));
-            _prevNeededRows = NeededRows;
         }
+        _prevNeededRows = NeededRows;
 
         // If items were removed and the current row is past the end, scrolls back to the last row.
         if (!_isScrolling && _currentRow >= NeededRows && _currentRow != 0)

@@ -12,7 +12,7 @@ public class ShipFloater : MonoBehaviour
     [SerializeField] private bool _isSnapping = true;
     [SerializeField] private GameObject[] _floatingParts;
 
-    private void Start()
+    private void OnEnable()
     {
         foreach (var floatingPart in _floatingParts)
         {

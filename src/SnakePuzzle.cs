@@ -94,6 +94,7 @@ public class SnakePuzzle : MonoBehaviour
         _snakeSecretDancing.SetActive(true);
         yield return new WaitForSeconds(4f);
         _isDancing = false;
+        _snakeSecretDancing.SetActive(false);
         ActivateSnake();
     }
 
