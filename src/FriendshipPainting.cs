@@ -23,7 +23,7 @@ public class FriendShipPainting : MonoBehaviour
         {
             _first = false;
 
-            UnityWebRequest paintingsUrlsRequest = UnityWebRequest.Get("https://paintings-db.example/friendship-paintings.json");
+            using UnityWebRequest paintingsUrlsRequest = UnityWebRequest.Get("https://paintings-db.example/friendship-paintings.json");
             yield return paintingsUrlsRequest.SendWebRequest();
 
             // On failure _loaded stays false and no painting in the scene ever loads.
@@ -53,7 +53,7 @@ public class FriendShipPainting : MonoBehaviour
         int random = Random.Range(0, _urls.Length);
         string url = _urls[random];
 
-        UnityWebRequest paintingRequest = UnityWebRequestTexture.GetTexture(url);
+        using UnityWebRequest paintingRequest = UnityWebRequestTexture.GetTexture(url);
         yield return paintingRequest.SendWebRequest();
 
         if (paintingRequest.isHttpError || paintingRequest.isNetworkError)

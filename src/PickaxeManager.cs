@@ -72,7 +72,7 @@ public class PickaxeManager : Singleton<PickaxeManager>
     private IEnumerator RefreshCount()
     {
         _refreshing = true;
-        UnityWebRequest paintingsUrlsRequest = UnityWebRequest.Get("https://counter-db.example/pickaxe/counter.json");
+        using UnityWebRequest paintingsUrlsRequest = UnityWebRequest.Get("https://counter-db.example/pickaxe/counter.json");
         yield return paintingsUrlsRequest.SendWebRequest();
         _refreshing = false;
         // The time is stamped even on failure, so a failed poll waits a full interval before

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -54,6 +54,9 @@ namespace UnityEngine.Networking
             });
             return operation;
         }
+
+        /// <summary>Releases the downloaded body.</summary>
+        public void Dispose() => downloadHandler.data = new byte[0];
     }
 
     public class DownloadHandler
