@@ -77,10 +77,10 @@ public class BackButton : Singleton<BackButton>
         bool isShowHourglass = CameraManager.Instance.IsShowHourglass;
         // Rechecked every frame. While the hourglass shows, the button is hidden and its collider
         // disabled even if SetEnabled(true) was called.
-        bool enabled = selfEnabled && !isShowHourglass;
+        bool isShown = selfEnabled && !isShowHourglass;
 
-        _spriteRenderer.enabled = enabled;
-        _collider.enabled = enabled;
+        _spriteRenderer.enabled = isShown;
+        _collider.enabled = isShown;
     }
 
     private void OnMouseDown()

@@ -18,17 +18,17 @@ public class CameraLetterboxing : MonoBehaviour
 			{
 				// Width the 135-unit room would need at this aspect; 16:9 gives exactly 240, so
 				// the rect is left as it is.
-				float viewHeight = roomHeight * aspect;
-				if (viewHeight > roomWidth)
+				float viewWidth = roomHeight * aspect;
+				if (viewWidth > roomWidth)
 				{
 					// Wider screens are pillarboxed, e.g. 2:1 gives 270 and a centred 240/270
 					// width.
-					float viewPercent = roomWidth / viewHeight;
+					float viewPercent = roomWidth / viewWidth;
 					cam.rect = new Rect((1.0f - viewPercent) / 2.0f, 0.0f, viewPercent, 1.0f);
 				}
-				else if (viewHeight < roomWidth)
+				else if (viewWidth < roomWidth)
 				{
-					float viewPercent = viewHeight / roomWidth;
+					float viewPercent = viewWidth / roomWidth;
 					cam.rect = new Rect(0.0f, (1.0f - viewPercent) / 2.0f, 1.0f, viewPercent);
 				}
 				prevAspect = aspect;

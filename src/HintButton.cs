@@ -36,8 +36,8 @@ public class HintButton : Singleton<HintButton>
     void Update()
     {
         // Hidden and unclickable while an hourglass wait is shown.
-        var flag = CameraManager.Instance.IsShowHourglass;
-        spriteRenderer.enabled = !flag;
-        boxCollider.enabled = !flag;
+        var isShowHourglass = CameraManager.Instance.IsShowHourglass;
+        spriteRenderer.enabled = !isShowHourglass;
+        boxCollider.enabled = !isShowHourglass;
     }
 }

@@ -74,19 +74,19 @@ public class SimonSnakeGame : MonoBehaviour
     private void Win()
     {
         SoundManager.Play(SolvedSound);
-        foreach (var i in toDisable)
+        foreach (var obj in toDisable)
         {
-            if (i != null)
+            if (obj != null)
             {
-                i.SetActive(false);
+                obj.SetActive(false);
             }
         }
 
-        foreach (var i in toEnable)
+        foreach (var obj in toEnable)
         {
-            if (i != null)
+            if (obj != null)
             {
-                i.SetActive(true);
+                obj.SetActive(true);
             }
         }
     }
@@ -99,37 +99,37 @@ public class SimonSnakeGame : MonoBehaviour
     {
         Singleton<CameraManager>.Instance.DisableMovement();
         SoundManager.Play(WrongSound, _soundsVolume);
-        foreach (var i in IdleSnake)
+        foreach (var obj in IdleSnake)
         {
-            i.SetActive(false);
+            obj.SetActive(false);
         }
 
-        foreach (var i in AngrySnake)
+        foreach (var obj in AngrySnake)
         {
-            i.SetActive(true);
+            obj.SetActive(true);
         }
 
         RandomizeSong();
         yield return new WaitForSeconds(2);
         // The snakes calm down, then each one is angry only while its own note plays.
-        foreach (var i in IdleSnake)
+        foreach (var obj in IdleSnake)
         {
-            i.SetActive(true);
+            obj.SetActive(true);
         }
 
-        foreach (var i in AngrySnake)
+        foreach (var obj in AngrySnake)
         {
-            i.SetActive(false);
+            obj.SetActive(false);
         }
 
-        foreach (var i in correctSong)
+        foreach (var note in correctSong)
         {
-            IdleSnake[int.Parse(i.ToString())].SetActive(false);
-            AngrySnake[int.Parse(i.ToString())].SetActive(true);
-            SoundManager.Play(NotesSounds[int.Parse(i.ToString())], _soundsVolume);
+            IdleSnake[int.Parse(note.ToString())].SetActive(false);
+            AngrySnake[int.Parse(note.ToString())].SetActive(true);
+            SoundManager.Play(NotesSounds[int.Parse(note.ToString())], _soundsVolume);
             yield return new WaitForSeconds(1.25f);
-            IdleSnake[int.Parse(i.ToString())].SetActive(true);
-            AngrySnake[int.Parse(i.ToString())].SetActive(false);
+            IdleSnake[int.Parse(note.ToString())].SetActive(true);
+            AngrySnake[int.Parse(note.ToString())].SetActive(false);
         }
 
         Singleton<CameraManager>.Instance.EnableMovement();

@@ -52,18 +52,18 @@ public class StateSaver : MonoBehaviour
         }
     }
 
-    private static void PopulateToSaveRecursive(string name, Transform t, List<GameObjectNamePair> gameObjectsToSaveList)
+    private static void PopulateToSaveRecursive(string prefix, Transform t, List<GameObjectNamePair> gameObjectsToSaveList)
     {
-        string name2 = name + t.gameObject.name;
+        string key = prefix + t.gameObject.name;
 
         gameObjectsToSaveList.Add(new GameObjectNamePair()
         {
             GameObject = t.gameObject,
-            Name = name2,
+            Name = key,
         });
         foreach (Transform childT in t)
         {
-            PopulateToSaveRecursive(name2 + ":", childT, gameObjectsToSaveList);
+            PopulateToSaveRecursive(key + ":", childT, gameObjectsToSaveList);
         }
     }
 
