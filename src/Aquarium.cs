@@ -122,8 +122,7 @@ public class Aquarium : Singleton<Aquarium>
     {
         // The int overload excludes the upper bound, so the index stays within 0..Length-1.
         int index = Random.Range(0, FishPrefabs.Length);
-        GameObject fishPrefab = FishPrefabs[index];
-        return fishPrefab;
+        return FishPrefabs[index];
     }
 
     public void AddFish(GameObject fishPrefab)
@@ -163,11 +162,11 @@ public class Aquarium : Singleton<Aquarium>
         if (_isAquariumActive == false) return;
 
         // A zero-direction ray picks whatever 2D collider lies under the cursor.
-        RaycastHit2D ray = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+        RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 
-        if (ray.collider != null)
+        if (hit.collider != null)
         {
-            Fish fish = ray.collider.GetComponent<Fish>();
+            Fish fish = hit.collider.GetComponent<Fish>();
             if (fish != null)
             {
                 _fishInHand = fish;
@@ -184,11 +183,11 @@ public class Aquarium : Singleton<Aquarium>
 
         if (_fishInHand == null) return;
 
-        RaycastHit2D ray = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+        RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 
-        if (ray.collider != null)
+        if (hit.collider != null)
         {
-            Trash trash = ray.collider.GetComponent<Trash>();
+            Trash trash = hit.collider.GetComponent<Trash>();
             if (trash != null)
             {
                 // Instantiate names copies "Prefab(Clone)", so cutting at '(' recovers the prefab

@@ -47,20 +47,19 @@ public class Fish : MonoBehaviour
     {
         while (true)
         {
-            var vector = new Vector2(Random.Range(_xMin, _xMax), Random.Range(_yMin, _yMax));
+            var target = new Vector2(Random.Range(_xMin, _xMax), Random.Range(_yMin, _yMax));
             var duration = Random.Range(_durationMin, _durationMax);
 
             // Faces the sprite toward the target by flipping X when the target is to the left.
-            transform.localScale = new Vector3(vector.x < transform.localPosition.x ? -1 : 1, 1, 1);
-            transform.DOLocalMove(vector, duration);
+            transform.localScale = new Vector3(target.x < transform.localPosition.x ? -1 : 1, 1, 1);
+            transform.DOLocalMove(target, duration);
             yield return new WaitForSeconds(duration);
         }
     }
 
     private void SetRandomPosition()
     {
-        var vector = new Vector2(Random.Range(_xMin, _xMax), Random.Range(_yMin, _yMax));
-        transform.localPosition = vector;
+        transform.localPosition = new Vector2(Random.Range(_xMin, _xMax), Random.Range(_yMin, _yMax));
     }
 
     public void Hold()

@@ -31,8 +31,8 @@ public class MakeYourOwnAdventure : Singleton<MakeYourOwnAdventure>
         // Pages are 1-based, so page 1 is the first block; empty blocks are dropped before
         // indexing.
         var pageData = _textFile.text.Split(new string[] { "$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$" }, System.StringSplitOptions.RemoveEmptyEntries)[page - 1];
-        var array = pageData.Split(new string[]{ "========================================" }, System.StringSplitOptions.RemoveEmptyEntries)[1].Split(new char[]{ '#' });
-        _text.text = array[0];
+        var textAndOptions = pageData.Split(new string[]{ "========================================" }, System.StringSplitOptions.RemoveEmptyEntries)[1].Split(new char[]{ '#' });
+        _text.text = textAndOptions[0];
         _pageNumber.text = page.ToString();
 
         foreach (var item in _options) {
@@ -40,10 +40,9 @@ public class MakeYourOwnAdventure : Singleton<MakeYourOwnAdventure>
         }
 
         // A page without # has no options, so all option slots stay blank.
-        if (array.Length > 1) {
-            var items = array[1];
+        if (textAndOptions.Length > 1) {
             int i = 0;
-            foreach (var item in items.Split(new char[] { '@' })) {
+            foreach (var item in textAndOptions[1].Split(new char[] { '@' })) {
                 // More @-separated options than _options slots throws.
                 _options[i].text = item;
                 i++;

@@ -43,21 +43,21 @@ public class PickaxeManager : Singleton<PickaxeManager>
     /// </summary>
     private void Update()
     {
-        var num = _pickaxeCounter;
+        var remaining = _pickaxeCounter;
         for (var i = 0; i < _doorsCounters.Length; i++)
         {
             var needed = _doorsCounters[i];
 
-            if (num >= needed && _doorsClosed[i].activeSelf)
+            if (remaining >= needed && _doorsClosed[i].activeSelf)
             {
                 _doorsClosed[i].SetActive(false);
                 _doorsOpening[i].SetActive(true);
             }
 
-            var count = Mathf.Clamp(num, 0, needed);
+            var count = Mathf.Clamp(remaining, 0, needed);
             
             _texts[i].text = GetText(count, needed);
-            num -= needed;
+            remaining -= needed;
         }
 
         // Polls only after the interval has passed, with no request or local pickaxing running,
@@ -72,20 +72,20 @@ public class PickaxeManager : Singleton<PickaxeManager>
     private IEnumerator RefreshCount()
     {
         _refreshing = true;
-        using UnityWebRequest paintingsUrlsRequest = UnityWebRequest.Get("https://counter-db.example/pickaxe/counter.json");
-        yield return paintingsUrlsRequest.SendWebRequest();
+        using UnityWebRequest counterRequest = UnityWebRequest.Get("https://counter-db.example/pickaxe/counter.json");
+        yield return counterRequest.SendWebRequest();
         _refreshing = false;
         // The time is stamped even on failure, so a failed poll waits a full interval before
         // retrying. On an error the counter keeps its old value.
         _lastCountRefreshTime = Time.time;
 
-        if (paintingsUrlsRequest.isHttpError || paintingsUrlsRequest.isNetworkError)
+        if (counterRequest.isHttpError || counterRequest.isNetworkError)
         {
             yield break;
         }
 
         // The response body must be a plain integer.
-        _pickaxeCounter = Int32.Parse(paintingsUrlsRequest.downloadHandler.text);
+        _pickaxeCounter = Int32.Parse(counterRequest.downloadHandler.text);
     }
 
     public void DoPickaxeIron()
@@ -110,9 +110,7 @@ public class PickaxeManager : Singleton<PickaxeManager>
     /// </summary>
     private IEnumerator DoPickaxing(string pickaxeName, int count)
     {
-        UnityWebRequest paintingsUrlsRequest =
-            UnityWebRequest.Get("https://counter-functions.example/" + pickaxeName);
-        paintingsUrlsRequest.SendWebRequest();
+        UnityWebRequest.Get("https://counter-functions.example/" + pickaxeName).SendWebRequest();
         _pickaxing = true;
         for (int i = 0; i < count; i++)
         {

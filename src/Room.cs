@@ -66,19 +66,19 @@ public class Room : MonoBehaviour
         }
 
         // Null entries are skipped, so empty inspector slots are allowed.
-        foreach (var i in toDisable)
+        foreach (var obj in toDisable)
         {
-            if (i != null)
+            if (obj != null)
             {
-                i.SetActive(false);
+                obj.SetActive(false);
             }
         }
 
-        foreach (var i in toEnable)
+        foreach (var obj in toEnable)
         {
-            if (i != null)
+            if (obj != null)
             {
-                i.SetActive(true);
+                obj.SetActive(true);
             }
         }
 
@@ -89,8 +89,7 @@ public class Room : MonoBehaviour
         RemoveUnvisitedRoomIndicator();
 
         // send event for analytics
-        var thisName = Analytics.GetAnalyticsName(gameObject);
-        Analytics.SendEvent("Game:Room:" + thisName);
+        Analytics.SendEvent("Game:Room:" + Analytics.GetAnalyticsName(gameObject));
 
         // call reaction methods
         OnActivated.Invoke();

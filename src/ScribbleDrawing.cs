@@ -50,19 +50,19 @@ public class ScribbleDrawing : Singleton<ScribbleDrawing>
         {
             // Points are in this object's local space, so the paper bounds are local too. Z is
             // zeroed because the screen-to-world point keeps the camera's depth.
-            var v3 = transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-            v3.z = 0f;
-            var isWithinPaperArea = v3.x >= _paperMinX && v3.x <= _paperMaxX &&
-                                    v3.y >= _paperMinY && v3.y <= _paperMaxY;
+            var point = transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            point.z = 0f;
+            var isWithinPaperArea = point.x >= _paperMinX && point.x <= _paperMaxX &&
+                                    point.y >= _paperMinY && point.y <= _paperMaxY;
 
             // A press inside the paper starts a new stroke and discards the previous one.
             if (Input.GetMouseButtonDown(0) && isWithinPaperArea)
             {
                 _positions.Clear();
-                _positions.Add(v3);
+                _positions.Add(point);
                 _lineRenderer.positionCount = _positions.Count;
                 _lineRenderer.SetPositions(_positions.ToArray());
-                _prevPos = v3;
+                _prevPos = point;
 
                 _blankPaper.SetActive(false);
                 _scribbledPaper.SetActive(true);
@@ -70,12 +70,12 @@ public class ScribbleDrawing : Singleton<ScribbleDrawing>
 
             // A point is added only after the pointer moves at least the threshold from the last
             // point, and only inside the paper. This limits the point count.
-            if (Vector3.Distance(_prevPos, v3) >= _drawingThreshold && isWithinPaperArea)
+            if (Vector3.Distance(_prevPos, point) >= _drawingThreshold && isWithinPaperArea)
             {
-                _positions.Add(v3);
+                _positions.Add(point);
                 _lineRenderer.positionCount = _positions.Count;
                 _lineRenderer.SetPositions(_positions.ToArray());
-                _prevPos = v3;
+                _prevPos = point;
             }
         }
     }
@@ -89,28 +89,28 @@ public class ScribbleDrawing : Singleton<ScribbleDrawing>
         var minY = float.PositiveInfinity;
         var maxX = float.NegativeInfinity;
         var maxY = float.NegativeInfinity;
-        foreach (var v3 in _positions)
+        foreach (var point in _positions)
         {
-            minX = Mathf.Min(minX, v3.x);
-            minY = Mathf.Min(minY, v3.y);
-            maxX = Mathf.Max(maxX, v3.x);
-            maxY = Mathf.Max(maxY, v3.y);
+            minX = Mathf.Min(minX, point.x);
+            minY = Mathf.Min(minY, point.y);
+            maxX = Mathf.Max(maxX, point.x);
+            maxY = Mathf.Max(maxY, point.y);
         }
 
         // The center is the middle of the bounding box, not the mean of the points.
-        var center = (Vector2) new Vector3((minX + maxX) / 2f, (minY + maxY) / 2f, 0f);
+        var center = new Vector2((minX + maxX) / 2f, (minY + maxY) / 2f);
 
         // The expected radius is the average of the half-width and half-height. A 4 by 2 box gives
         // (2 + 1) / 2 = 1.5.
-        var entireWidth = (maxX - minX) / 2f + (maxY - minY) / 2f;
-        entireWidth /= 2f;
+        var expectedRadius = (maxX - minX) / 2f + (maxY - minY) / 2f;
+        expectedRadius /= 2f;
 
         var sigmaDiff = 0f;
-        foreach (var v3 in _positions)
+        foreach (var point in _positions)
         {
             // Each point's distance is relative to the expected radius, so 0 means it lies exactly
             // on the circle.
-            sigmaDiff += Mathf.Pow(Vector3.Distance(v3, center) / entireWidth - 1, 2);
+            sigmaDiff += Mathf.Pow(Vector3.Distance(point, center) / expectedRadius - 1, 2);
         }
 
         // This is the root mean square of the relative error. An empty drawing gives NaN, so the
