@@ -39,7 +39,6 @@ public class ClansingSoul : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(_minTimeToCleansed, _maxTimeToCleansed));
 
         // Only RGB turns white; the current alpha is kept so any fade stays intact.
-        Color newColor = new Color(Color.white.r, Color.white.g, Color.white.b, _spriteRenderer.color.a);
-        _spriteRenderer.color = newColor;
+        _spriteRenderer.color = new Color(Color.white.r, Color.white.g, Color.white.b, _spriteRenderer.color.a);
     }
 }

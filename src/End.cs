@@ -22,16 +22,14 @@ public class End : MonoBehaviour
         // Returning to the menu is blocked during the ending.
         Singleton<ReturnToMenu>.Instance.SetEnabled(false);
 
-        var from = 0f;
         foreach (var music in musics)
         {
-            music.DOFade(from, setupMusic ? 3f : 0f);
+            music.DOFade(0f, setupMusic ? 3f : 0f);
         }
 
-        var to = 1f;
         foreach (var music in musicsToEnables)
         {
-            music.DOFade(to, setupMusic ? 3f : 0f);
+            music.DOFade(1f, setupMusic ? 3f : 0f);
         }
 
         // Needs a TextMesh on this object. Timeline: 3 s music crossfade, 1 s text fade-in, 2 s

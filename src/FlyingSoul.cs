@@ -37,8 +37,7 @@ public class FlyingSoul : MonoBehaviour
         // Range 0..100 is a percentage, so the default 2 gives about a 2% chance of a green soul.
         if (UnityEngine.Random.Range(0f, 100f) <= _chanceToNotBurried)
         {
-            var color = new Color(Color.green.r, Color.green.g, Color.green.b, _spriteRenderer.color.a);
-            _spriteRenderer.color = color;
+            _spriteRenderer.color = new Color(Color.green.r, Color.green.g, Color.green.b, _spriteRenderer.color.a);
             StartCoroutine(NotBurriedGoUpRoutine());
         }
     }
